@@ -1,0 +1,40 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ExpCalculator : MonoBehaviour
+{
+	public void Start () {
+	
+	}
+	
+	public void Update () {
+	
+	}
+	
+	public static int GetExp () {
+		var allExp = 0;
+		var lastHeroLv = 0;
+		foreach (Hero hero in DataManager.heroConfig.heroList) {
+			var xx = hero.Id.Split('_');
+			
+			lastHeroLv = int.Parse(xx[1]);
+			
+			if (lastHeroLv <= DataManager.hero.Level) {
+				allExp += hero.ExpToLv;
+			}
+			else
+				break;
+		}
+		
+		allExp += DataManager.hero.Exp;
+		return allExp;
+	}
+	
+	public static int GetAllStarFromLevelProfile (LevelProfile lvProfile) {
+		var star = 0;
+		foreach (LevelStar levelStar in lvProfile.levelList) {
+			star += levelStar.Star;
+		}
+		return star;
+	}
+}
