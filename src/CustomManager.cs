@@ -12,7 +12,7 @@ public class CustomManager : MonoBehaviour
 	[NonSerialized]
 	static CustomManager instance;
 	
-	public static void LoadOtherProfile(string fbId, int index, Boo.Lang.ICallable callback) {
+	public static void LoadOtherProfile(string fbId, int index, Action<string, int, HeroProfile, LevelProfile> callback) {
 		instance.StartCoroutine(instance.LoadData(fbId, index, callback));
 	}
 	
@@ -27,7 +27,7 @@ public class CustomManager : MonoBehaviour
 		instance = this;
 	}
 	
-	IEnumerator LoadData(string fbId, int index, Boo.Lang.ICallable callback) {
+	IEnumerator LoadData(string fbId, int index, Action<string, int, HeroProfile, LevelProfile> callback) {
 		var form = new WWWForm();
 		
 		form.AddField("app_key", DataManager.app.appKey);
@@ -44,7 +44,7 @@ public class CustomManager : MonoBehaviour
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
 		if (RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
 			if (RuntimeServices.EqualityOperator(result["num_rows"], 0)) {
-				callback.Call(new object[] { fbId, index, null, null });
+				callback(fbId, index, null, null);
 				yield break;
 			}
 			
@@ -58,6 +58,6 @@ public class CustomManager : MonoBehaviour
 			level.Init(profiles[2]);
 		}
 
-		callback.Call(new object[] { fbId, index, hero, level });
+		callback(fbId, index, hero, level);
 	}
 }

@@ -287,6 +287,8 @@ public class SocialController : MonoBehaviour
 		if (succeeded)
 		{
 			Debug.Log("[meId]: "+SocialManager.meId);
+			DataManager.fbId = SocialManager.meId;
+			PlayerPrefs.SetInt("FacebookConnected", 1);
 			
 			CustomManager.LoadOtherProfile(SocialManager.meId, -1, LoadOtherProfileHandle);
 			SocialHelper.SendScore(ExpCalculator.GetExp());

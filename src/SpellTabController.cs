@@ -119,6 +119,7 @@ public class SpellTabController : MonoBehaviour {
 
 			GameObject spellBT = NGUITools.AddChild(targetObj, spellBTPF);
 			SpellBTInfo sbti = spellBT.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo;
+			sbti.spellInfo = s;
 			(spellBT.GetComponent(typeof(UIButtonMessage)) as UIButtonMessage).target = this.gameObject;
 
 			dic.Add(s.SpellPoint, sbti);
@@ -160,27 +161,33 @@ public class SpellTabController : MonoBehaviour {
 		}else if(spellName == "2"){
 			if(btObj.name.Substring("Button".Length, btObj.name.Length-"Button".Length) == "Up"){
 				if(spellPoint > 0 && lvSpell2 < maxLvSpell){lvSpell2++;
-					spellPoint--;}
+					spellPoint--;
+					if(spell2LevelToSubSpellDic.ContainsKey(lvSpell2))spell2LevelToSubSpellDic[lvSpell2].SetCanUse();}
 			}else{
-				if(lvSpell2 > 0){lvSpell2--;
+				if(lvSpell2 > 0){if(spell2LevelToSubSpellDic.ContainsKey(lvSpell2))spell2LevelToSubSpellDic[lvSpell2].SetCantUse();
+					lvSpell2--;
 					spellPoint++;}
 			}
 
 		}else if(spellName == "3"){
 			if(btObj.name.Substring("Button".Length, btObj.name.Length-"Button".Length) == "Up"){
 				if(spellPoint > 0 && lvSpell3 < maxLvSpell){lvSpell3++;
-					spellPoint--;}
+					spellPoint--;
+					if(spell3LevelToSubSpellDic.ContainsKey(lvSpell3))spell3LevelToSubSpellDic[lvSpell3].SetCanUse();}
 			}else{
-				if(lvSpell3 > 0){lvSpell3--;
+				if(lvSpell3 > 0){if(spell3LevelToSubSpellDic.ContainsKey(lvSpell3))spell3LevelToSubSpellDic[lvSpell3].SetCantUse();
+					lvSpell3--;
 					spellPoint++;}
 			}
 
 		}else if(spellName == "4")
 			if(btObj.name.Substring("Button".Length, btObj.name.Length-"Button".Length) == "Up"){
 				if(spellPoint > 0 && lvSpell4 < maxLvSpell){lvSpell4++;
-					spellPoint--;}
+					spellPoint--;
+					if(spell4LevelToSubSpellDic.ContainsKey(lvSpell4))spell4LevelToSubSpellDic[lvSpell4].SetCanUse();}
 			}else{
-				if(lvSpell4 > 0){lvSpell4--;
+				if(lvSpell4 > 0){if(spell4LevelToSubSpellDic.ContainsKey(lvSpell4))spell4LevelToSubSpellDic[lvSpell4].SetCantUse();
+					lvSpell4--;
 					spellPoint++;}
 			}
 

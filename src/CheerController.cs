@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+/// <summary>A prompt with a message and, for kind 1, an image. OK opens the url; the answer is passed on.</summary>
+public class CheerController : MonoBehaviour {
+	public GameObject cheerPanel;
+	public UILabel messageLabel;
+	public Texture2D image;
+
+	static CheerController instance;
+	string url;
+	Action<bool> answer;
+
+	void Awake () {
+		instance = this;
+		cheerPanel.SetActive(false);
+	}
+
+	public static void Cheer (int kind, string url, string message, Texture2D image, Action<bool> answer) {
+		instance.url = url;
+		instance.answer = answer;
+		instance.image = kind == 1 ? image : null;
+		instance.messageLabel.text = message;
+		instance.cheerPanel.SetActive(true);
+	}
+
+	public virtual void PressOk () {
+		Application.OpenURL(url);
+		Answer(true);
+	}
+
+	public virtual void PressCancel () {
+		Answer(false);
+	}
+
+	void Answer (bool ok) {
+		cheerPanel.SetActive(false);
+		if (answer != null) answer(ok);
+	}
+}

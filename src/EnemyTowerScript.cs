@@ -1,0 +1,2 @@
+public class EnemyTowerScript : HealthScript {
+}

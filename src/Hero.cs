@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Hero {
+	public string Id;
+	public int ExpToLv;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class IAPItem {
+	public string ID, Consumable;
+	public int Credit;
+}

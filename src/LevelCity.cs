@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class LevelCity {
+	public string Id, Unlock;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class LevelStar {
+	public string Id;
+	public int Star;
+}

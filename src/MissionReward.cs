@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class MissionReward {
+	public string Type;
+	public int Amount;
+}

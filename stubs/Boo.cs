@@ -1,0 +1,54 @@
+// Stand-in for the Boo runtime helpers that the scripts call.
+using System;
+
+namespace Boo.Lang
+{
+	public interface ICallable { object Call(object[] args); }
+
+	/// <summary>An ICallable around a delegate, for the host and tests to hand callbacks to the scripts.</summary>
+	public class Callable : ICallable
+	{
+		readonly Func<object[], object> f;
+		public Callable(Func<object[], object> f) { this.f = f; }
+		public Callable(Action<object[]> a) { f = args => { a(args); return null; }; }
+		public object Call(object[] args) => f(args);
+	}
+}
+
+namespace Boo.Lang.Runtime
+{
+	public static class RuntimeServices
+	{
+		static bool IsNumber(object o) => o is int || o is long || o is double || o is float || o is short || o is byte || o is decimal || o is uint || o is ulong;
+		static bool IsIntegral(object o) => IsNumber(o) && !(o is double || o is float || o is decimal);
+
+		public static bool EqualityOperator(object a, object b)
+		{
+			if (a == null || b == null) return a == b;
+			if (IsIntegral(a) && IsIntegral(b)) return Convert.ToDecimal(a) == Convert.ToDecimal(b);
+			if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a) == Convert.ToDouble(b);
+			return a.Equals(b);
+		}
+
+		public static bool ToBool(object o) => o switch { null => false, bool b => b, string s => s.Length > 0, _ when IsNumber(o) => Convert.ToDouble(o) != 0, _ => true };
+
+		public static object Coerce(object value, Type type)
+		{
+			if (value == null || type.IsInstanceOfType(value)) return value;
+			if (value is IConvertible) return Convert.ChangeType(value, type);
+			throw new InvalidCastException($"Cannot coerce {value.GetType()} to {type}");
+		}
+
+		public static string op_Addition(string a, string b) => a + b;
+		public static string op_Addition(string a, object b) => a + b;
+		public static string op_Addition(object a, string b) => a + b;
+		public static object op_Addition(object a, object b)
+		{
+			if (a is string || b is string) return string.Concat(a, b);
+			if (a is int x && b is int y) return x + y;
+			if (IsIntegral(a) && IsIntegral(b)) return Convert.ToInt64(a) + Convert.ToInt64(b);
+			if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a) + Convert.ToDouble(b);
+			throw new InvalidOperationException($"Cannot add {a?.GetType()} and {b?.GetType()}");
+		}
+	}
+}
