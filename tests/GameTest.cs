@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-	protected const int Port = 8651;
+	protected static readonly int Port = FreePort();
 	static ServerStandIn server;
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
@@ -30,6 +30,15 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static ServerStandIn Server => server;
+
+	static int FreePort()
+	{
+		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		var port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
 
 	/// <summary>Loads a scene and runs its first frame, with the game's server on this test's port.</summary>
 	protected void Load(string scene)
