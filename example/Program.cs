@@ -96,7 +96,8 @@ public static class Program
 		if (field != null)
 		{
 			if (a.Length == 1) field.SetValue(null, Convert(a[0], field.FieldType));
-			System.Console.WriteLine(member + " = " + field.GetValue(null));
+			var v = field.GetValue(null);
+			System.Console.WriteLine(member + " = " + (v is IDictionary d ? string.Join(", ", d.Keys.Cast<object>().Select(k => k + "=" + d[k])) : v));
 			return;
 		}
 		var m = type.GetMethods(BindingFlags.Public | BindingFlags.Static).First(x => x.Name == name && x.GetParameters().Length == a.Length);
@@ -137,7 +138,7 @@ public static class Program
 		UIButton b => b.isEnabled ? "[button]" : "[button disabled]",
 		Renderer r => r.enabled ? null : "(hidden)",
 		HealthScript h => "health=" + h.health,
-		SpellBTInfo i => i.spellInfo == null ? null : "spell=" + i.spellInfo.Name + (i.canUse ? "" : "(locked)"),
+		SpellBTInfo i => i.mainSpellBTInfo ? "spell=" + i.mainSpellBTInfo.spellInfo.Name : i.spellInfo == null ? null : "spell=" + i.spellInfo.Name + (i.canUse ? "" : "(locked)"),
 		FriendInfo f => "id=" + f.id,
 		Animation a => a.isPlaying ? "(animating)" : null,
 		AudioSource s => s.played.Count == 0 ? null : "played=" + string.Join(",", s.played),
