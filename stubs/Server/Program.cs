@@ -95,6 +95,7 @@ public class ServerStandIn
 		if (reply == null) { ctx.Response.StatusCode = 404; reply = new { error = "not found" }; }
 		var body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply));
 		ctx.Response.ContentType = "application/json";
+		ctx.Response.ContentLength64 = body.Length;
 		ctx.Response.OutputStream.Write(body);
 	}
 
