@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
 {
 	protected static readonly int Port = FreePort();
 	static ServerStandIn server;
+	static readonly TextWriter console = Console.Out;
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
@@ -56,6 +57,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		Console.SetOut(console);
 		Host.Reset();
 		if (Directory.Exists(data)) Directory.Delete(data, true);
 	}
