@@ -12,8 +12,8 @@ public static class GoogleIAB
 	public static bool paying;
 	static readonly List<string> owned = new List<string>();
 
-	/// <summary>Unpaid again, nothing owned.</summary>
-	public static void Reset() { paying = false; owned.Clear(); }
+	/// <summary>Unpaid again, nothing owned, no listeners.</summary>
+	public static void Reset() { paying = false; owned.Clear(); GoogleIABManager.Reset(); }
 
 	public static void init(string publicKey) { Debug.Log("[billing] init"); GoogleIABManager.Supported(); }
 
@@ -50,6 +50,11 @@ public static class GoogleIABManager
 	public static event Action<string> queryInventoryFailedEvent;
 #pragma warning restore CS0067
 
+	internal static void Reset()
+	{
+		billingSupportedEvent = null; billingNotSupportedEvent = null; purchaseSucceededEvent = null; purchaseFailedEvent = null;
+		consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null; queryInventorySucceededEvent = null; queryInventoryFailedEvent = null;
+	}
 	// The plug-in answers on a later frame, as on a device.
 	internal static void Supported() => Host.Post(() => billingSupportedEvent?.Invoke());
 	internal static void Purchased(string sku, bool ok) => Host.Post(() => { if (ok) purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku }); else purchaseFailedEvent?.Invoke("Purchase not made: " + sku); });

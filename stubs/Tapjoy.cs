@@ -9,7 +9,7 @@ public static class TapjoyAndroid
 
 	/// <summary>For tests only: credits the player earned on the offer wall.</summary>
 	public static void Earn(int amount) => balance += amount;
-	public static void Reset() => balance = 0;
+	public static void Reset() { balance = 0; TapjoyAndroidManager.Reset(); }
 
 	public static void init(string appId, string secretKey, bool debug) => Debug.Log("[tapjoy] init");
 	public static void getTapPoints() { var now = balance; Host.Post(() => TapjoyAndroidManager.Update(now)); }
@@ -25,5 +25,6 @@ public static class TapjoyAndroid
 public static class TapjoyAndroidManager
 {
 	public static event Action<int> getUpdatePointsEvent;
+	internal static void Reset() => getUpdatePointsEvent = null;
 	internal static void Update(int points) => getUpdatePointsEvent?.Invoke(points);
 }
