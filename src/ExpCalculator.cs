@@ -33,7 +33,7 @@ public class ExpCalculator : MonoBehaviour
 	public static int GetAllStarFromLevelProfile (LevelProfile lvProfile) {
 		var star = 0;
 		foreach (LevelStar levelStar in lvProfile.levelList) {
-			star += levelStar.Star;
+			if (levelStar.Star > 0) star += levelStar.Star;
 		}
 		return star;
 	}

@@ -36,7 +36,7 @@ public class ProgressManager : MonoBehaviour
 		if (currentLevelNumber > achievement.Claimed) {
 			info.level = achievement.Claimed;
 			info.target = mission.levels[achievement.Claimed].Target;
-			if (achievement.Claimed > 0) info.target = mission.levels[achievement.Claimed-1].Target;
+			if (achievement.Claimed > 0) info.target -= mission.levels[achievement.Claimed-1].Target;
 			info.done = info.target;
 			info.rewards = mission.levels[achievement.Claimed].rewards;
 			info.canClaim = true;
