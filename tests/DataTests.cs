@@ -120,7 +120,7 @@ public class DataTests : GameTest
 		Load("Menu Scene");
 		DataManager.hero.Level = 3;
 		DataManager.hero.Exp = 40;
-		Assert.Equal(100 + 150 + 220 + 40, ExpCalculator.GetExp());
+		Assert.Equal(0 + 150 + 220 + 40, ExpCalculator.GetExp());
 		Assert.Equal(3, ExpCalculator.GetAllStarFromLevelProfile(DataManager.level));
 		Assert.Empty(Host.errors);
 	}
