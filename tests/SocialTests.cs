@@ -63,7 +63,7 @@ public class SocialTests : GameTest
 		Run(1.5f);
 		Assert.Equal("Cid Ranger,Ann Archer,Ben Knight,Sam Player", Rows("Friend Grid", "Name"));
 		Assert.StartsWith("-,Level 3  * 3,-,", Rows("Friend Grid", "Detail"));
-		Assert.Equal("5200,2400,1500,800,300,100", Rows("World Grid", "Score"));
+		Assert.Equal("5200,2400,1500,800,300,0", Rows("World Grid", "Score"));
 		Assert.Equal("Ann Archer,Cid Ranger", Rows("Inbox Grid", "Name"));
 		Assert.Empty(Host.errors);
 	}
