@@ -38,6 +38,8 @@ public static partial class Scenes
 		cs.descLB = Label("Description", cs.miniTutorPanel);
 		Button("ButtonCloseTutor", cs.miniTutorPanel, cut, "CloseMiniTutorial");
 		BoostShop(ui, cut, "CloseBoostShopAndGoNextStep");
+		var black = Obj("BlackAlpha", ui);
+		Add<BlackAlphaController>(black, b => b.blackAlpha = Add<UISprite>(black, s => s.color = new Color(0, 0, 0, 0)));
 		var field = Obj("Field");
 		Solid("Enemy", field, 6, 0, 0, 1, 1, "Enemy").AddComponent<EnemyScript>();
 		Solid("Enemy 2", field, 6, 1, 0, 1, 1, "Enemy").AddComponent<EnemyScript>();
@@ -56,12 +58,18 @@ public static partial class Scenes
 	{
 		Managers();
 		var ui = Cameras();
-		var view = Camera.main.gameObject;
+		// The view moves over the field, carrying the main camera; a fortress is hit through its "Fortress" child.
+		var view = Obj("View", null, 0, 0, -1);
+		Camera.main.transform.parent = view.transform;
 		view.AddComponent<NavMeshAgent>().speed = 20;
 		var field = Obj("BattleField");
 		var kinds = new[] { "Tower", "Trap", "Barricade" };
-		Add<BattleFieldController>(field, b => b.fortressList = Enumerable.Range(0, 6)
-			.Select(i => Solid("Fortress " + kinds[i % 3] + " " + (i / 3 + 1), field, i * 8, 0, -1, 2, 2, "Untagged", 2)).ToList());
+		Add<BattleFieldController>(field, b => b.fortressList = Enumerable.Range(0, 6).Select(i =>
+		{
+			var fortress = Obj(kinds[i % 3] + " " + (i / 3 + 1), field, i * 6, 0, -1);
+			Solid("Fortress", fortress, 0, 0, 0, 2, 2, "Untagged", 2);
+			return fortress;
+		}).ToList());
 		GameObject Panel(string name, float x, float y, params string[] clips)
 		{
 			var p = Obj(name, ui, x, y);
@@ -71,8 +79,8 @@ public static partial class Scenes
 		var edit = Obj("EditField");
 		Add<EditFieldController>(edit, e =>
 		{
-			e.editBFLeftPanel = Panel("Left Panel", -4, 0, "UI - Option Move In", "UI - Option Move Out");
-			e.editBFRightPanel = Panel("Right Panel", 4, 0, "UI - AchievementButton MoveIn", "UI - AchievementButton MoveOut");
+			e.editBFLeftPanel = Panel("Left Panel", -6, 0, "UI - Option Move In", "UI - Option Move Out");
+			e.editBFRightPanel = Panel("Right Panel", 6, 0, "UI - AchievementButton MoveIn", "UI - AchievementButton MoveOut");
 			e.editBFBottomLeftPanel = Panel("Bottom Left Panel", -4, -4, "BottomLeftMoveIn", "BottomLeftMoveOut");
 			e.editBFTopRightPanel = Panel("Top Right Panel", 4, 4, "TopLeftMoveIn", "TopLeftMoveOut");
 			e.prevBT = Button("ButtonPrev", e.editBFLeftPanel, edit, "PrevBox").GetComponent<UIImageButton>();

@@ -48,6 +48,7 @@ public static class Program
 				var m = go.GetComponents(typeof(MonoBehaviour)).Select(c => c.GetType().GetMethod(a[2])).First(x => x != null && x.GetParameters().Length == a.Length - 3);
 				var result = m.Invoke(go.GetComponent(m.DeclaringType), Args(m, a.Skip(3)));
 				if (result is IEnumerator routine) Runner().StartCoroutine(routine);
+				else if (m.ReturnType != typeof(void)) System.Console.WriteLine(a[2] + " -> " + result);
 				Host.Frame();
 				break;
 			case "call": Call(a[1], a.Skip(2).ToArray()); Host.Frame(); break;
@@ -113,6 +114,7 @@ public static class Program
 		if (t == typeof(GameObject)) return s == "null" ? null : Find(s);
 		if (t == typeof(Boo.Lang.ICallable)) return new Boo.Lang.Callable(args => System.Console.WriteLine("[callback " + s + "] " + string.Join(", ", args)));
 		if (t.IsEnum) return Enum.Parse(t, s);
+		if (t == typeof(Vector3)) { var v = s.Split(',').Select(float.Parse).ToArray(); return new Vector3(v[0], v[1], v[2]); }
 		return s == "null" ? null : System.Convert.ChangeType(s, t);
 	}
 

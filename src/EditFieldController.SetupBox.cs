@@ -4,7 +4,8 @@ public partial class EditFieldController
 {
 	/// <summary>
 	/// One box per fortress, in the same order, where the fortress stands: a trap's or barricade's
-	/// box by the fortress's name, else a tower's. A box shows while its fortress is not placed.
+	/// box by the fortress's name, else a tower's. A box shows while its fortress is not placed;
+	/// the placed ones count as used points.
 	/// </summary>
 	public virtual void SetupBox ()
 	{
@@ -14,6 +15,7 @@ public partial class EditFieldController
 			GameObject box = (GameObject)Instantiate(prefab, fortress.transform.position, prefab.transform.rotation);
 			box.transform.parent = boxFortressGroupObj.transform;
 			box.renderer.enabled = !fortress.activeSelf;
+			if (fortress.activeSelf) currentBuildingPoint++;
 			boxList.Add(box);
 		}
 		maxBuildingPoint = DataManager.battleField.maxBuildingPoint;

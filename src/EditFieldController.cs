@@ -43,8 +43,6 @@ public partial class EditFieldController : MonoBehaviour
 		editBFRightPanel.SetActive(true);
 		editBFBottomLeftPanel.SetActive(true);
 		editBFTopRightPanel.SetActive(true);
-		
-		currentBuildingPoint = 0;
 	}
 	
 	public virtual void Update ()

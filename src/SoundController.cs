@@ -52,8 +52,8 @@ public class SoundController : MonoBehaviour {
 		Destroy(sObj, 5f);
 
 		if(soundType == SoundType.PlayerAttack)sObj.audio.PlayOneShot(instance.playerAttackSound);
-		else if(soundType == SoundType.PlayerCast)sObj.audio.PlayOneShot(instance.playerAttackSound);
-		else if(soundType == SoundType.CastFever)sObj.audio.PlayOneShot(instance.playerAttackSound);
+		else if(soundType == SoundType.PlayerCast)sObj.audio.PlayOneShot(instance.playerCastSound);
+		else if(soundType == SoundType.CastFever)sObj.audio.PlayOneShot(instance.castFeverSound);
 		else if(soundType == SoundType.UnitAttack){
 			aus.volume = 0.75f;
 			// The integer Random.Range excludes its upper bound, so any index from 0 to Length-1

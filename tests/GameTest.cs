@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 		GoogleIAB.Reset();
 		TapjoyAndroid.Reset();
 		SpellController.slotSpell.Clear();
+		LevelSetup.levelIndexToSet = 1;
 	}
 
 	protected static ServerStandIn Server => server;
