@@ -112,11 +112,12 @@ public static class Program
 
 	static object Convert(string s, Type t)
 	{
-		if (t == typeof(GameObject)) return s == "null" ? null : Find(s);
+		if (s == "null") return null;
+		if (t == typeof(GameObject)) return Find(s);
 		if (t == typeof(Boo.Lang.ICallable)) return new Boo.Lang.Callable(args => System.Console.WriteLine("[callback " + s + "] " + string.Join(", ", args)));
 		if (t.IsEnum) return Enum.Parse(t, s);
 		if (t == typeof(Vector3)) { var v = s.Split(',').Select(float.Parse).ToArray(); return new Vector3(v[0], v[1], v[2]); }
-		return s == "null" ? null : System.Convert.ChangeType(s, t);
+		return System.Convert.ChangeType(s, t);
 	}
 
 	static void ShowGui()
