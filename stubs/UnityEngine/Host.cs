@@ -185,7 +185,7 @@ namespace UnityEngine
 
 		static void Awake(Behaviour b) { b.awoken = true; Message(b, "Awake"); }
 
-		internal static void StopCoroutines(GameObject go)
+		internal static void StopInactiveCoroutines()
 		{
 			coroutines.RemoveAll(c => !c.owner || !c.owner.gameObject.activeInHierarchy);
 		}
@@ -199,15 +199,16 @@ namespace UnityEngine
 			return methods[(type, name)] = m;
 		}
 
-		static void Message(Component c, string name)
+		static void Message(Component c, string name, object arg = null)
 		{
 			var m = FindMethod(c.GetType(), name);
-			if (m != null) Call(c, m, null);
+			if (m != null && !c.destroyed) Call(c, m, arg);
 		}
 
-		static void SendQuiet(GameObject go, string name)
+		/// <summary>Sends to every component of the object that has the method, with no word when none has.</summary>
+		static void SendQuiet(GameObject go, string name, object arg = null)
 		{
-			foreach (var c in go.components.ToList()) if (!c.destroyed) Message(c, name);
+			foreach (var c in go.components.ToList()) Message(c, name, arg);
 		}
 
 		internal static void Call(Component c, MethodInfo m, object value)
@@ -382,17 +383,11 @@ namespace UnityEngine
 						now.Add((all[i], all[j]));
 			foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToList())
 			{
-				if (a && b) foreach (var c in a.gameObject.components.ToList()) Call1(c, "OnTriggerEnter", b);
-				if (a && b) foreach (var c in b.gameObject.components.ToList()) Call1(c, "OnTriggerEnter", a);
+				if (a && b) SendQuiet(a.gameObject, "OnTriggerEnter", b);
+				if (a && b) SendQuiet(b.gameObject, "OnTriggerEnter", a);
 			}
 			touching.Clear();
 			touching.UnionWith(now);
-		}
-
-		static void Call1(Component c, string name, object arg)
-		{
-			var m = FindMethod(c.GetType(), name);
-			if (m != null && !c.destroyed) Call(c, m, arg);
 		}
 	}
 

@@ -68,7 +68,7 @@ namespace UnityEngine
 			if (active == value) return;
 			active = value;
 			if (value) Host.WakeUp(this);
-			else Host.StopCoroutines(this);
+			else Host.StopInactiveCoroutines();
 		}
 
 		public Component AddComponent(Type type)
