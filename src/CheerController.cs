@@ -1,11 +1,10 @@
 using System;
 using UnityEngine;
 
-/// <summary>A prompt with a message and, for kind 1, an image. OK opens the url; the answer is passed on.</summary>
+/// <summary>A prompt with a message. OK opens the url, or the menu's social tab for "social"; the answer is passed on.</summary>
 public class CheerController : MonoBehaviour {
 	public GameObject cheerPanel;
 	public UILabel messageLabel;
-	public Texture2D image;
 
 	static CheerController instance;
 	string url;
@@ -19,13 +18,13 @@ public class CheerController : MonoBehaviour {
 	public static void Cheer (int kind, string url, string message, Texture2D image, Action<bool> answer) {
 		instance.url = url;
 		instance.answer = answer;
-		instance.image = kind == 1 ? image : null;
 		instance.messageLabel.text = message;
 		instance.cheerPanel.SetActive(true);
 	}
 
 	public virtual void PressOk () {
-		Application.OpenURL(url);
+		if (url == "social") GameObject.Find("ButtonSOCIAL").SendMessage("OnClick");
+		else Application.OpenURL(url);
 		Answer(true);
 	}
 

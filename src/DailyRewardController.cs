@@ -1,9 +1,11 @@
 using UnityEngine;
 
-/// <summary>The daily reward popup for the days in a row the player has come back.</summary>
+/// <summary>The daily reward popup for the days in a row the player has come back; it gives that day's coins.</summary>
 public class DailyRewardController : MonoBehaviour {
 	public GameObject rewardPanel;
 	public UILabel dayLabel;
+	/// <summary>The coins given on days 1 to 5 in a row.</summary>
+	public int[] coins = { 100, 200, 300, 400, 500 };
 
 	static DailyRewardController instance;
 
@@ -13,7 +15,12 @@ public class DailyRewardController : MonoBehaviour {
 	}
 
 	public static void Show (int day) {
-		instance.dayLabel.text = TextManager.GetText("DailyReward").Replace("[day]", day + string.Empty);
+		int reward = instance.coins[day - 1];
+		instance.dayLabel.text = TextManager.GetText("DailyReward").Replace("[day]", day + string.Empty).Replace("[coins]", reward + string.Empty);
+		DataManager.LoadProfile();
+		DataManager.hero.Money += reward;
+		DataManager.SaveProfile();
+		MoneyAndGemScript.SetMoneyAndGem();
 		instance.rewardPanel.SetActive(true);
 	}
 

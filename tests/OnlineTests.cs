@@ -76,12 +76,16 @@ public class OnlineTests : GameTest
 	{
 		Server.newsMessage = "New levels!";
 		Launch(6);
-		Assert.Equal("Welcome back! Day 1 in a row.", Text("Reward Panel/Day"));
+		Assert.Equal("Welcome back! Day 1 in a row: 100 coins.", Text("Reward Panel/Day"));
+		Assert.Contains("Money=\"600\"", File.ReadAllText(Path.Combine(data, "Data", "heroprofile.xml")));
+		Assert.Equal("600", Text("MoneyAndGem/Display/Money"));
 		Launch(9);
 		Assert.Equal("Enjoying the game? Please rate it!", Cheer());
 		Press("Cheer Panel/ButtonOk");
 		Launch(12);
 		Assert.Equal("Sign in to play with your friends!", Cheer());
+		Press("Cheer Panel/ButtonOk");
+		Assert.Equal("SOCIAL", MenuController.GetState());
 		PlayerPrefs.SetInt("FacebookConnected", 1);
 		Launch(15);
 		Host.Frame();
@@ -101,7 +105,7 @@ public class OnlineTests : GameTest
 		PlayerPrefs.SetString("DailyRewardDate", DateTime.Today.AddDays(-1).ToString("yyyyMMdd"));
 		PlayerPrefs.SetInt("DailyRewardDays", 7);
 		Launch(9);
-		Assert.Equal("Welcome back! Day 5 in a row.", Text("Reward Panel/Day"));
+		Assert.Equal("Welcome back! Day 5 in a row: 500 coins.", Text("Reward Panel/Day"));
 		Assert.Equal(8, PlayerPrefs.GetInt("DailyRewardDays"));
 		Assert.Empty(Host.errors);
 	}
