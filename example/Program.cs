@@ -41,7 +41,12 @@ public static class Program
 			case "key": Host.Key(Enum.Parse<KeyCode>(a[1])); Host.Frame(); break;
 			case "fire": Host.Button("Fire1"); Host.Frame(); break;
 			case "gui": Host.PressGui(a[1]); Host.Frame(); break;
-			case "drop": Find(a[1]).GetComponent<UIDragDropItem>().Drop(a[2] == "none" ? null : Find(a[2])); Host.Frame(); break;
+			case "drop":
+				var item = Find(a[1]).GetComponent<UIDragDropItem>();
+				if (!item.enabled) System.Console.WriteLine(a[1] + " is disabled: it does not drag");
+				item.Drop(a[2] == "none" ? null : Find(a[2]));
+				Host.Frame();
+				break;
 			case "open": Find(a[1]).SetActive(true); Host.Frame(); break;
 			case "send":
 				var go = Find(a[1]);

@@ -133,7 +133,7 @@ public static partial class Scenes
 			icon.AddComponent<BoxCollider>();
 			Add<UISprite>(icon, s => s.depth = 7);
 			Add<SpellBTInfo>(icon, s => s.mainSpellBTInfo = main);
-			Add<DragAndDropSpell>(icon, d => d.mainParent = home);
+			main.dragItem = Add<DragAndDropSpell>(icon, d => d.mainParent = home);
 			return bt;
 		});
 		foreach (var box in new[] { "Tower", "Trap", "Barricade" })

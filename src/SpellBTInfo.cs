@@ -3,12 +3,13 @@ using UnityEngine;
 /// <summary>
 /// A sub-spell button. spellInfo is the spell it stands for; the draggable icon's info points at
 /// the button's through mainSpellBTInfo. A sub-spell can be used once its group's level reaches
-/// its SpellPoint; the lock sprite shows while it cannot.
+/// its SpellPoint; the lock sprite shows, and its icon does not drag, while it cannot.
 /// </summary>
 public class SpellBTInfo : MonoBehaviour {
 	public SpellBTInfo mainSpellBTInfo;
 	public Spell spellInfo;
 	public UISprite lockSprite;
+	public UIDragDropItem dragItem;
 	public bool canUse;
 
 	void Start () {
@@ -21,10 +22,12 @@ public class SpellBTInfo : MonoBehaviour {
 	public virtual void SetCanUse () {
 		canUse = true;
 		lockSprite.enabled = false;
+		dragItem.enabled = true;
 	}
 
 	public virtual void SetCantUse () {
 		canUse = false;
 		lockSprite.enabled = true;
+		dragItem.enabled = false;
 	}
 }

@@ -61,6 +61,7 @@ public class SpellTabController : MonoBehaviour {
 	}
 	
 	void Start () {
+		SpellController.slotSpell.Clear();
 		DataManager.LoadProfile();
 		spellPoint = DataManager.hero.SpellPoint;
 

@@ -69,10 +69,10 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-/// <summary>Dropping the dragged item on a surface (or on nothing) calls OnDragDropRelease.</summary>
+/// <summary>Dropping the dragged item on a surface (or on nothing) calls OnDragDropRelease; a disabled item does not drag.</summary>
 public class UIDragDropItem : MonoBehaviour
 {
-	public void Drop(GameObject surface) => OnDragDropRelease(surface);
+	public void Drop(GameObject surface) { if (enabled) OnDragDropRelease(surface); }
 	protected virtual void OnDragDropRelease(GameObject surface) { }
 }
 

@@ -27,7 +27,6 @@ public abstract class GameTest : IDisposable
 		SocialHelper.Reset();
 		GoogleIAB.Reset();
 		TapjoyAndroid.Reset();
-		SpellController.slotSpell.Clear();
 		LevelSetup.levelIndexToSet = 1;
 	}
 

@@ -18,6 +18,7 @@ public class SpellTests : GameTest
 	static bool Locked(string group, int i = 0) => Find(group).transform.GetChild(i).GetComponent<SpellBTInfo>().lockSprite.enabled;
 	static string Icon(int group) => "SubSpell" + group + "/SpellBT(Clone)/Home/Icon";
 	static void Drop(string icon, string surface) => Program.Command(new[] { "drop", icon, surface });
+	static void Unlocked(HeroProfile h) => h.Spell1 = h.Spell2 = h.Spell3 = h.Spell4 = 1;
 	static string Slotted(string slot) => Find(slot).transform.GetChild(0).GetComponent<SpellBTInfo>().mainSpellBTInfo.spellInfo.Name;
 
 	[Fact]
@@ -81,7 +82,7 @@ public class SpellTests : GameTest
 	[Fact]
 	public void DroppingOnAnEmptySlotFillsIt()
 	{
-		Tab();
+		Tab(Unlocked);
 		Drop(Icon(1), "Slot3");
 		Assert.Equal(3, SpellController.slotSpell["Fire1"]);
 		Assert.Equal("Fire1", Slotted("Slot3"));
@@ -92,7 +93,7 @@ public class SpellTests : GameTest
 	[Fact]
 	public void DroppingOnAFilledSlotSendsTheOtherHome()
 	{
-		Tab();
+		Tab(Unlocked);
 		Drop(Icon(1), "Slot1");
 		Drop(Icon(2), "Slot1");
 		Assert.Equal(new Dictionary<string, int> { ["Ice1"] = 1 }, SpellController.slotSpell);
@@ -104,7 +105,7 @@ public class SpellTests : GameTest
 	[Fact]
 	public void DroppingOnASlottedSpellTakesItsSlot()
 	{
-		Tab();
+		Tab(Unlocked);
 		Drop(Icon(1), "Slot2");
 		Drop(Icon(4), "Slot2/Icon");
 		Assert.Equal(new Dictionary<string, int> { ["Heal1"] = 2 }, SpellController.slotSpell);
@@ -118,13 +119,38 @@ public class SpellTests : GameTest
 	[InlineData("none")]
 	public void DroppingASlottedSpellHomeOrOnNothingEmptiesTheSlot(string surface)
 	{
-		Tab();
+		Tab(Unlocked);
 		Drop(Icon(3), "Slot4");
 		Drop("Slot4/Icon", surface);
 		Assert.Empty(SpellController.slotSpell);
 		Assert.Equal(0, Find("Slot4").transform.childCount);
 		Assert.NotNull(Find(Icon(3)));
 		Assert.False(Find("SubSpell3/SpellBT(Clone)/Spell Select").GetComponent<UISprite>().enabled);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AReopenedMenuStartsWithEmptySlots()
+	{
+		Tab(Unlocked);
+		Drop(Icon(2), "Slot2");
+		Load("Menu Scene");
+		Program.Command(new[] { "open", "Spell Panel" });
+		Drop(Icon(1), "Slot2");
+		Assert.Equal(new Dictionary<string, int> { ["Fire1"] = 2 }, SpellController.slotSpell);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ALockedSubSpellDoesNotDragUntilUnlocked()
+	{
+		Tab();
+		Drop(Icon(3), "Slot4");
+		Assert.Empty(SpellController.slotSpell);
+		Assert.Equal(0, Find("Slot4").transform.childCount);
+		Up(3);
+		Drop(Icon(3), "Slot4");
+		Assert.Equal("Thunder1", Slotted("Slot4"));
 		Assert.Empty(Host.errors);
 	}
 
