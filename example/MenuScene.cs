@@ -17,7 +17,15 @@ public static partial class Scenes
 		foreach (var spot in Spots) Button("Button" + spot, menu, menu, "MoveToSpot");
 		var money = Obj("MoneyAndGem", ui);
 		Add<MoneyAndGemScript>(money, m => { m.display = Obj("Display", money); m.moneyLabel = Label("Money", m.display); m.gemLabel = Label("Gem", m.display); });
-		Add<AchievementController>(Obj("Achievement", ui), a => a.achievementPanel = Obj("Achievement Panel", a.gameObject, active: false));
+		var achievement = Obj("Achievement", ui);
+		Add<AchievementController>(achievement, a =>
+		{
+			a.achievementPanel = Obj("Achievement Panel", achievement, active: false);
+			a.titleLabel = Label("Title", a.achievementPanel);
+			a.conditionLabel = Label("Condition", a.achievementPanel);
+			a.rewardLabel = Label("Rewards", a.achievementPanel);
+			Button("ButtonClaim", a.achievementPanel, achievement, "Claim");
+		});
 		City(ui);
 		SpellTab(ui);
 		var shop = BoostShop(ui, null, "CloseBoostPopup");

@@ -63,6 +63,23 @@ public class CityTests : GameTest
 	}
 
 	[Fact]
+	public void TheReachedMissionShowsOnThePanelAndClaimsItsRewardOnce()
+	{
+		City();
+		Tap("Barrack Farm");
+		Press("Popup Farm/ButtonG");
+		Assert.Equal(("Master Builder", "2 Gem"), (Text("Achievement Panel/Title"), Text("Achievement Panel/Rewards")));
+		Press("Achievement Panel/ButtonClaim");
+		Assert.False(Find("Achievement Panel").activeSelf);
+		Assert.Equal("17", Text("MoneyAndGem/Display/Gem"));
+		AchievementController.StartShowSelected();
+		Press("Achievement Panel/ButtonClaim");
+		DataManager.LoadProfile();
+		Assert.Equal(17, DataManager.hero.Gem);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void ABuiltBarrackShowsItsLevelPriceAndAllies()
 	{
 		City(() => DataManager.hero.LevelArcher = 1);
