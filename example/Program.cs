@@ -147,7 +147,7 @@ public static class Program
 		Renderer r => r.enabled ? null : "(hidden)",
 		HealthScript h => "health=" + h.health,
 		SpellBTInfo i => i.mainSpellBTInfo ? "spell=" + i.mainSpellBTInfo.spellInfo.Name : i.spellInfo == null ? null : "spell=" + i.spellInfo.Name + (i.canUse ? "" : "(locked)"),
-		FriendInfo f => "id=" + f.id,
+		FriendInfo f => "id=" + f.id + (f.picture ? " (picture)" : ""),
 		Animation a => a.isPlaying ? "(animating)" : null,
 		AudioSource s => s.played.Count == 0 ? null : "played=" + string.Join(",", s.played),
 		_ => null,

@@ -115,19 +115,22 @@ public static class SocialHelper
 
 public static class ShareManager
 {
-	static void Answer(Action<bool> answer) => Host.Post(() => answer?.Invoke(true));
+	/// <summary>Posts and invites go through only online and signed in.</summary>
+	static bool Reached => Application.internetReachability != NetworkReachability.NotReachable && SocialHelper.Me != null;
+	static void Answer(Action<bool> answer) { var ok = Reached; Host.Post(() => answer?.Invoke(ok)); }
 
 	public static void ReportScore(int score) => Debug.Log("[social] ReportScore " + score);
 	public static void PostAchievement(string id, Action<bool> answer) { Debug.Log("[social] PostAchievement " + id); Answer(answer); }
 	public static void PostScore(int score, Action<bool> answer) { Debug.Log("[social] PostScore " + score); Answer(answer); }
 	public static void PostRecommend(Action<bool> answer) { Debug.Log("[social] PostRecommend"); Answer(answer); }
 
-	/// <summary>Answers (true, friends chosen): the user chooses all of the user's friends.</summary>
+	/// <summary>Answers (true, friends chosen), false offline or signed out: the user chooses all of the user's friends.</summary>
 	public static void Invite(Action<bool, int> answer)
 	{
 		Debug.Log("[social] Invite");
 		var chosen = SocialHelper.Me?.friends.Count ?? 0;
-		Host.Post(() => answer?.Invoke(true, chosen));
+		var ok = Reached;
+		Host.Post(() => answer?.Invoke(ok, chosen));
 	}
 
 	public static void OpenFacebookURL() => Debug.Log("[social] OpenFacebookURL");

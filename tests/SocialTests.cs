@@ -108,6 +108,36 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void OfflineInvitesAndPostsFail()
+	{
+		SignIn();
+		Host.internetReachable = false;
+		Press("ButtonInvite");
+		Press("ButtonPost");
+		Run(0.1f);
+		Assert.Contains("succeeded = False, totalInvite = 3\nPostOnWall\n[social] PostRecommend\nfailed", log.ToString().Replace("\r", ""));
+		Assert.Equal("500", Text("MoneyAndGem/Display/Money"));
+		Assert.Null(Popup());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AFriendsPictureComesFromTheNetworkThenFromTheCachedFile()
+	{
+		FriendInfo Row(string id) => Of("Friend Grid").Select(t => t.GetComponent<FriendInfo>()).Single(f => f.id == id);
+		SignIn();
+		Assert.True(Row("1002").picture);
+		Assert.Null(Row("1003").picture);
+		Assert.True(File.Exists(Path.Combine(data, "img", "1002.png")));
+		log.GetStringBuilder().Clear();
+		SignIn();
+		Assert.True(Row("1002").picture);
+		Assert.DoesNotContain("[server] /1002/picture", log.ToString());
+		Assert.Contains("[server] /1003/picture", log.ToString());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void PostingAndOpeningThePageReachTheNetwork()
 	{
 		SignIn();

@@ -1,6 +1,7 @@
 // Stand-in for the game's server (storage, news, usage) and for the social network's two address
 // calls that the scripts make (a user's names, a user's picture): an HTTP server on 127.0.0.1,
-// keeping everything in memory. Run: Server [port, default 8642] [news message] [news url].
+// keeping everything in memory, printing a line for each request it answers.
+// Run: Server [port, default 8642] [news message] [news url].
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +20,7 @@ public class ServerStandIn
 	/// <summary>Saved data by fbid, and the devices /usage/add recorded.</summary>
 	public readonly Dictionary<string, string> storage = new Dictionary<string, string>();
 	public readonly List<(string fbid, string os, string apid)> devices = new List<(string, string, string)>();
-	readonly Dictionary<string, (string first, string last)> users;
+	readonly Dictionary<string, (string first, string last, string picture)> users;
 	readonly HttpListener listener = new HttpListener();
 
 	public static void Main(string[] args)
@@ -46,14 +47,14 @@ public class ServerStandIn
 
 	public void Stop() { if (listener.IsListening) listener.Stop(); listener.Close(); }
 
-	// The social users' names, from the "social" section of stubsettings.json beside the program.
-	static Dictionary<string, (string, string)> SocialUsers()
+	// The social users' names and picture files, from the "social" section of stubsettings.json beside the program.
+	static Dictionary<string, (string, string, string)> SocialUsers()
 	{
 		var file = Path.Combine(AppContext.BaseDirectory, "stubsettings.json");
-		var result = new Dictionary<string, (string, string)>();
+		var result = new Dictionary<string, (string, string, string)>();
 		if (File.Exists(file) && JsonDocument.Parse(File.ReadAllText(file)).RootElement.TryGetProperty("social", out var s) && s.TryGetProperty("users", out var list))
 			foreach (var u in list.EnumerateArray())
-				result[u.GetProperty("id").GetString()] = (Text(u, "first_name"), Text(u, "last_name"));
+				result[u.GetProperty("id").GetString()] = (Text(u, "first_name"), Text(u, "last_name"), Text(u, "picture"));
 		return result;
 	}
 	static string Text(JsonElement e, string name) => e.TryGetProperty(name, out var v) ? v.GetString() : "";
@@ -73,6 +74,13 @@ public class ServerStandIn
 		var form = Form(new StreamReader(ctx.Request.InputStream).ReadToEnd());
 		string F(string key) => form.TryGetValue(key, out var v) ? v : "";
 		var path = ctx.Request.Url.AbsolutePath.Trim('/').Split('/');
+		Console.WriteLine("[server] /" + string.Join("/", path) + (F("fbid") != "" ? " fbid=" + F("fbid") : users.ContainsKey(path[0]) ? " id=" + path[0] : ""));
+		if (path.Length == 2 && path[1] == "picture.png" && users.TryGetValue(path[0], out var owner) && owner.picture != "")
+		{
+			ctx.Response.ContentType = "image/png";
+			ctx.Response.OutputStream.Write(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, owner.picture)));
+			return;
+		}
 		object reply;
 		lock (storage)
 			switch (string.Join("/", path))
@@ -89,7 +97,8 @@ public class ServerStandIn
 				default:
 					reply = !users.TryGetValue(path[0], out var user) ? null
 						: path.Length == 1 ? new { id = path[0], first_name = user.first, last_name = user.last }
-						: path.Length == 2 && path[1] == "picture" ? new { data = new { is_silhouette = true, url = "" } } : null;
+						: path.Length == 2 && path[1] == "picture" ? new { data = new { is_silhouette = user.picture == "",
+							url = user.picture == "" ? "" : $"http://127.0.0.1:{port}/{path[0]}/picture.png" } } : null;
 					break;
 			}
 		if (reply == null) { ctx.Response.StatusCode = 404; reply = new { error = "not found" }; }
