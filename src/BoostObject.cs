@@ -2,6 +2,6 @@ using System;
 
 [Serializable]
 public class BoostObject {
-	public string Id, Name, Description;
+	public string Name, Description;
 	public int Price;
 }

@@ -6,20 +6,13 @@ using UnityEngine;
 /// Texts by key from the XML assets under Resources/Text: &lt;texts&gt;&lt;text key="..." left="..."
 /// right="..." sprite="..."&gt;text&lt;/text&gt;&lt;/texts&gt;. The menu asset loads on first use, the others add
 /// to it when loaded. Dialog pages are keyed "Level N-k" and "Defeat Level N-k", with the
-/// speakers' sprite names in left and right; mini tutorials are keyed by level number.
+/// speakers' sprite names in left and right; mini tutorials, keyed by level number, load in LoadTextMiniTutorial.
 /// </summary>
 public static class TextManager {
 	static Dictionary<string, XmlElement> texts, miniTutor;
 
 	static Dictionary<string, XmlElement> Texts {
 		get { return texts ?? (texts = Load("menu", new Dictionary<string, XmlElement>())); }
-	}
-
-	static Dictionary<string, XmlElement> MiniTutor {
-		get {
-			if (miniTutor == null) LoadTextMiniTutorial();
-			return miniTutor;
-		}
 	}
 
 	static Dictionary<string, XmlElement> Load(string name, Dictionary<string, XmlElement> dic) {
@@ -50,15 +43,15 @@ public static class TextManager {
 	}
 
 	public static bool CheckHaveMiniTutorForLevel(int level) {
-		return MiniTutor.ContainsKey(level.ToString());
+		return miniTutor.ContainsKey(level.ToString());
 	}
 
 	public static string GetTextMiniTutorial(int level) {
-		return Attribute(MiniTutor, level.ToString(), null);
+		return Attribute(miniTutor, level.ToString(), null);
 	}
 
 	public static string GetSpriteNameMiniTutorialForLevel(int level) {
-		return Attribute(MiniTutor, level.ToString(), "sprite");
+		return Attribute(miniTutor, level.ToString(), "sprite");
 	}
 
 	public static int GetDialogPageLength(string key) {

@@ -9,7 +9,6 @@ namespace Boo.Lang
 	public class Callable : ICallable
 	{
 		readonly Func<object[], object> f;
-		public Callable(Func<object[], object> f) { this.f = f; }
 		public Callable(Action<object[]> a) { f = args => { a(args); return null; }; }
 		public object Call(object[] args) => f(args);
 	}

@@ -44,9 +44,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public float distance { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Transform transform => collider.transform;
 	}
 
 	public static class Physics
@@ -61,7 +58,7 @@ namespace UnityEngine
 			{
 				if (!c.enabled || !Enter(ray, c.Min, c.Max, out var t) || t > best) continue;
 				best = t;
-				hit = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+				hit = new RaycastHit { collider = c };
 			}
 			return hit.collider != null;
 		}
@@ -107,7 +104,6 @@ namespace UnityEngine
 			clips.RemoveAll(c => c.name == newName);
 			clips.Add(new AnimationClip { name = newName, length = clip.length });
 		}
-		public bool Play() => clips.Count > 0 && Play(clips[0].name);
 		public bool Play(string name)
 		{
 			var clip = clips.FirstOrDefault(c => c.name == name);
@@ -116,7 +112,6 @@ namespace UnityEngine
 			until = Time.time + clip.length;
 			return true;
 		}
-		public void Stop() => playing = null;
 	}
 
 	public class AudioClip : Object { }

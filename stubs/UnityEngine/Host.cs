@@ -350,7 +350,7 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsNotSerialized || typeof(IDictionary).IsAssignableFrom(f.FieldType)) continue;
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t.Assembly != typeof(Host).Assembly) continue;
+					if (!f.IsPublic && t.Assembly != typeof(Host).Assembly) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 			if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
@@ -395,11 +395,9 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime => 0.02f;
-		public static float fixedDeltaTime => 0.02f;
-		public static float timeScale = 1;
 	}
 
-	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Escape, Return }
+	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
 	public static class Input
 	{
@@ -417,7 +415,6 @@ namespace UnityEngine
 		}
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 		public static bool GetButtonDown(string name) => buttons.Contains(name);
-		public static bool GetMouseButtonDown(int button) => button == 0 && tapped;
 		public static bool GetMouseButtonUp(int button) => button == 0 && tapped;
 	}
 
@@ -472,7 +469,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => Set(key, value.ToString());
 		public static void SetString(string key, string value) => Set(key, value);
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 	}
 
 	public class TextAsset : Object
@@ -500,7 +496,5 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("[warning] " + message);
-		public static void LogError(object message) => Console.WriteLine("[error] " + message);
 	}
 }

@@ -37,13 +37,6 @@ namespace UnityEngine
 		public override string ToString() => string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
 	}
 
-	public struct Vector2
-	{
-		public float x, y;
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-	}
-
 	/// <summary>A rotation kept as its Euler angles; enough for the scripts, which only set and read them.</summary>
 	public struct Quaternion
 	{
@@ -63,7 +56,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
 	}
 
 	public struct Rect
@@ -81,18 +73,12 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
-		public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
-		public static int Clamp(int v, int min, int max) => Math.Clamp(v, min, max);
-		public static float Min(float a, float b) => Math.Min(a, b);
-		public static float Max(float a, float b) => Math.Max(a, b);
 	}
 
 	public static class Random
 	{
 		static readonly System.Random rng = new System.Random();
-		/// <summary>The upper bound is excluded for ints and included for floats, as in the engine.</summary>
+		/// <summary>The upper bound is excluded for ints, as in the engine.</summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}
 }

@@ -163,7 +163,6 @@ namespace UnityEngine
 		}
 		public Quaternion rotation { get => localRotation; set => localRotation = value; }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation.eulerAngles = value; }
-		public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		/// <summary>A child by name, or by a path of names separated by '/'.</summary>
@@ -193,11 +192,9 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Host.FindMethod(GetType(), methodName).Invoke(this, null));
-		public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this);
 		public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.time + time });
 		public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
 	}
 
 	public sealed class Coroutine
@@ -217,9 +214,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
