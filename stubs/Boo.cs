@@ -8,9 +8,9 @@ namespace Boo.Lang
 	/// <summary>An ICallable around a delegate, for the host and tests to hand callbacks to the scripts.</summary>
 	public class Callable : ICallable
 	{
-		readonly Func<object[], object> f;
-		public Callable(Action<object[]> a) { f = args => { a(args); return null; }; }
-		public object Call(object[] args) => f(args);
+		readonly Action<object[]> a;
+		public Callable(Action<object[]> a) { this.a = a; }
+		public object Call(object[] args) { a(args); return null; }
 	}
 }
 
