@@ -137,7 +137,13 @@ public static partial class Scenes
 			return bt;
 		});
 		foreach (var box in new[] { "Tower", "Trap", "Barricade" })
-			Host.RegisterPrefab("Editor/" + box + " Box", () => Solid(box + " Box", null, 0, 0, 0, 2, 2, "BoxFortress"));
+			Host.RegisterPrefab("Editor/" + box + " Box", () =>
+			{
+				var go = Solid(box + " Box", null, 0, 0, 0, 2, 2, "BoxFortress");
+				// The barricade's box is shown through its model, a child with the renderer.
+				if (box == "Barricade") { Object.DestroyImmediate(go.renderer); Obj("Model", go).AddComponent<Renderer>(); }
+				return go;
+			});
 		var effects = new[] { "Special Effect/Die Hero", "Special Effect/Die Ally", "Special Effect/Die Enemy", "Special Effect/Destroy Ally Base",
 			"Special Effect/Destroy Enemy Tower", "Special Effect/Destroy Enemy Trap", "Special Effect/Destroy Enemy Base", "Hero Attack", "Radiant Attack",
 			"Spells/BurnEffect", "Spells/SlowEffect", "Spells/FreezeEffect", "Spells/ParalyzeEffect", "Special Effect/Normal Hit Effect",

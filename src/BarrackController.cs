@@ -60,7 +60,7 @@ public class BarrackController : MonoBehaviour
 
 	private int level;
 
-	private int duration;
+	private float duration;
 
 	private bool onRepairing;
 
@@ -83,9 +83,7 @@ public class BarrackController : MonoBehaviour
 	public virtual void Awake()
 	{
 		panelPopup.SetActive(false);
-		// The cast to int drops the fraction, so a 0.8 s animation gives 0 and the close callback
-		// runs at once.
-		duration = (int)((PopupAnimationScript)((Component)this).gameObject.GetComponent(typeof(PopupAnimationScript))).duration;
+		duration = ((PopupAnimationScript)((Component)this).gameObject.GetComponent(typeof(PopupAnimationScript))).duration;
 		selecter.SetActive(false);
 	}
 
@@ -241,11 +239,11 @@ public class BarrackController : MonoBehaviour
 			// anything else picks the gem price. A name shorter than "Button" throws.
 			if (btObj.name.Substring("Button".Length) == "M")
 			{
-				DataManager.hero.Money = DataManager.hero.Money + UnityScript.Lang.UnityBuiltins.parseInt(nextLevelToCostDic[level + 1][0].ToString());
+				DataManager.hero.Money = DataManager.hero.Money - UnityScript.Lang.UnityBuiltins.parseInt(nextLevelToCostDic[level + 1][0].ToString());
 			}
 			else
 			{
-				DataManager.hero.Gem = DataManager.hero.Gem + UnityScript.Lang.UnityBuiltins.parseInt(nextLevelToCostDic[level + 1][1].ToString());
+				DataManager.hero.Gem = DataManager.hero.Gem - UnityScript.Lang.UnityBuiltins.parseInt(nextLevelToCostDic[level + 1][1].ToString());
 			}
 			if (barrackName == "Farm")
 			{
@@ -343,6 +341,7 @@ public class BarrackController : MonoBehaviour
 		}
 		else
 		{
+			upgradeMBT.isEnabled = true;
 			((Component)upgradeMBT).gameObject.SetActive(true);
 			((UILabel)((Component)((Component)upgradeMBT).gameObject.transform.Find("Label")).GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, nextLevelToCostDic[level + 1][0]);
 		}

@@ -42,7 +42,7 @@ public class CustomManager : MonoBehaviour
 		var xml = null as string;
 		
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
-		if (RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
+		if (result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
 			if (RuntimeServices.EqualityOperator(result["num_rows"], 0)) {
 				callback(fbId, index, null, null);
 				yield break;

@@ -215,7 +215,7 @@ public class DataManager : MonoBehaviour
 		var xml = null as string;
 		
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
-		if (RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
+		if (result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
 			
 			LoadFromLocal();
 			
@@ -230,6 +230,7 @@ public class DataManager : MonoBehaviour
 					battleField.Init(profiles[3]);
 				}
 				catch (Exception) {
+					LoadFromLocal();
 				}
 			}
 		}
@@ -257,11 +258,13 @@ public class DataManager : MonoBehaviour
 		yield return w;
 		
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
-		if (RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
+		var succeeded = false;
+		if (result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
+			succeeded = true;
 		}
 		
 		if (callback != null)
-			callback.Call(new object[0]);
+			callback.Call(new object[] { succeeded });
 	}
 		
 	// only for reset data and take a new account

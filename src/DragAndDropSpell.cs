@@ -96,8 +96,8 @@ protected override void OnDragDropRelease(GameObject surface)
 						this.transform.localScale = this.transform.localScale*1.5f;
 						((this.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 6;
 						
-						//inverty return
-						slotterCotrol.transform.parent.collider.enabled = true;
+						//inverty return; the slot keeps its collider off, as it now holds this spell
+						slotterCotrol.transform.parent.collider.enabled = false;
 						// The displaced spell goes back to its own home spot, so that spot stops
 						// taking drops while it holds the spell again.
 						slotterCotrol.mainParent.collider.enabled = false;
@@ -153,8 +153,8 @@ protected override void OnDragDropRelease(GameObject surface)
 					this.transform.localScale = this.transform.localScale*1.5f;
 					((this.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 6;
 					
-					//inverty return
-					slotterCotrol.transform.parent.collider.enabled = true;
+					//inverty return; the slot keeps its collider off, as it now holds this spell
+					slotterCotrol.transform.parent.collider.enabled = false;
 					slotterCotrol.mainParent.collider.enabled = false;
 					slotterCotrol.transform.parent = slotterCotrol.mainParent.transform;
 					// The scale goes back to the stored default instead of dividing by 1.5, so

@@ -14,7 +14,7 @@ public partial class EditFieldController
 			GameObject prefab = fortress.name.Contains("Trap") ? trapBox : fortress.name.Contains("Barricade") ? barricadeBox : towerBox;
 			GameObject box = (GameObject)Instantiate(prefab, fortress.transform.position, prefab.transform.rotation);
 			box.transform.parent = boxFortressGroupObj.transform;
-			box.renderer.enabled = !fortress.activeSelf;
+			(box.renderer ? box : box.transform.GetChild(0).gameObject).renderer.enabled = !fortress.activeSelf;
 			if (fortress.activeSelf) currentBuildingPoint++;
 			boxList.Add(box);
 		}

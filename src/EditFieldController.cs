@@ -168,7 +168,9 @@ public partial class EditFieldController : MonoBehaviour
 			// This index is used in boxList too, so both lists must share the same order.
 			if (obj.name.Contains("EU")) index = BattleFieldController.instance.fortressList.IndexOf( obj ); else
 			index = BattleFieldController.instance.fortressList.IndexOf( obj.transform.parent.gameObject );
-			boxList[index].renderer.enabled = true;
+			child = boxList[index];
+			if (!child.renderer) child = child.transform.GetChild(0).gameObject;
+			child.renderer.enabled = true;
 			BattleFieldController.instance.SetFortress( index, 0 );
 			currentBuildingPoint--;
 		}

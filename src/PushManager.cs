@@ -71,6 +71,7 @@ public class PushManager : MonoBehaviour
 		yield return www;
 		
 		IDictionary result = MiniJSONDecode.Json.Deserialize(www.text) as IDictionary;
+		if (result == null) yield break;
 		Debug.Log(result["status"]);
 		if (object.Equals(result["status"], "succeeded"))  PlayerPrefs.SetInt("PushRegistered",1);
 	}

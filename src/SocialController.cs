@@ -83,7 +83,7 @@ public class SocialController : MonoBehaviour
 	
 	public void CheckInternetConnect()
 	{
-		if (Application.internetReachability != NetworkReachability.NotReachable) isConnectedInternet	=	true;	
+		isConnectedInternet	=	Application.internetReachability != NetworkReachability.NotReachable;
 	}
 	
 	public void OnApplicationPause(bool pause)
@@ -263,6 +263,7 @@ public class SocialController : MonoBehaviour
 	public void LoginFacebook()
 	{
 		Debug.Log("in LoginFacebook");
+		CheckInternetConnect();
 		if (isConnectedInternet)
 		{
 			panelLoading.transform.localPosition	=	Vector3.zero;
@@ -498,6 +499,7 @@ public class SocialController : MonoBehaviour
 						WWW	imgUrl		=	new WWW(data["url"] as string);
 						yield return imgUrl;
 					
+						Directory.CreateDirectory(Path.GetDirectoryName(path));
 						System.IO.File.WriteAllBytes(path, (imgUrl.texture as Texture2D).EncodeToPNG() );
 					}
 				}
@@ -561,6 +563,7 @@ public class SocialController : MonoBehaviour
 						WWW	imgUrl		=	new WWW(data["url"] as string);
 						yield return imgUrl;
 					
+						Directory.CreateDirectory(Path.GetDirectoryName(path));
 						System.IO.File.WriteAllBytes(path, (imgUrl.texture as Texture2D).EncodeToPNG() );
 					}
 				}
@@ -602,20 +605,20 @@ public class SocialController : MonoBehaviour
 				WWW	imgUrl		=	new WWW(data["url"] as string);
 				yield return imgUrl;
 			
-					
-				if (!friendIdToTextureDic.ContainsKey(id))	friendIdToTextureDic.Add(id, imgUrl.texture);
+				Texture2D tex	=	imgUrl.texture;
+				if (!friendIdToTextureDic.ContainsKey(id))	friendIdToTextureDic.Add(id, tex);
 				
-				if (sendGiftIdToFriendInfoDic.ContainsKey(id)) sendGiftIdToFriendInfoDic[id].SetTexture (imgUrl.texture);
+				if (sendGiftIdToFriendInfoDic.ContainsKey(id)) sendGiftIdToFriendInfoDic[id].SetTexture (tex);
 				
 				if(idToAcceptGiftInfoDic.ContainsKey(id))
 				{
 					foreach(string reqId in idToAcceptGiftInfoDic[id])
 					{
-						acceptGiftInfoIdToFriendInfoDic[reqId].SetTexture (imgUrl.texture);
+						acceptGiftInfoIdToFriendInfoDic[reqId].SetTexture (tex);
 					}
 				}
 				
-				if (worldIdToFriendInfoDic.ContainsKey(id)) worldIdToFriendInfoDic[id].SetTexture (imgUrl.texture);	
+				if (worldIdToFriendInfoDic.ContainsKey(id)) worldIdToFriendInfoDic[id].SetTexture (tex);	
 			}
 		}
 	}
@@ -750,6 +753,7 @@ public class SocialController : MonoBehaviour
 						WWW	imgUrl		=	new WWW(data["url"] as string);
 						yield return imgUrl;
 					
+						Directory.CreateDirectory(Path.GetDirectoryName(path));
 						System.IO.File.WriteAllBytes(path, (imgUrl.texture as Texture2D).EncodeToPNG() );
 					}
 				}

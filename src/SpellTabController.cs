@@ -54,7 +54,7 @@ public class SpellTabController : MonoBehaviour {
 	private Dictionary<int, SpellBTInfo> spell4LevelToSubSpellDic = new Dictionary<int, SpellBTInfo>();
 
 	/// <summary>
-	/// Confirm stays off until the point total differs from the saved profile.
+	/// Confirm stays off until the point total or a level differs from the saved profile.
 	/// </summary>
 	void Awake () {
 		confirmBT.isEnabled = false;
@@ -199,16 +199,16 @@ public class SpellTabController : MonoBehaviour {
 
 		spellpointLabel.text = "SpellPoint: "+spellPoint;
 
-		// The comparison is with the saved total, so undoing every step turns Confirm off again.
-		if(DataManager.hero.SpellPoint != spellPoint)confirmBT.isEnabled = true;
+		// The comparison is with the saved total and levels, so undoing every step turns Confirm off again.
+		if(DataManager.hero.SpellPoint != spellPoint || DataManager.hero.Spell1 != lvSpell1 || DataManager.hero.Spell2 != lvSpell2 || DataManager.hero.Spell3 != lvSpell3 || DataManager.hero.Spell4 != lvSpell4)confirmBT.isEnabled = true;
 		else confirmBT.isEnabled = false;
 
 		SetSpellBT();
 	}
 
 	/// <summary>
-	/// After saving, the stored total equals spellPoint, so Confirm stays off until the next
-	/// change.
+	/// After saving, the stored total and levels equal the local ones, so Confirm stays off until
+	/// the next change.
 	/// </summary>
 	public virtual void SaveProfile () {
 		DataManager.hero.Spell1 = lvSpell1;

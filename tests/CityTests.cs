@@ -39,8 +39,8 @@ public class CityTests : GameTest
 		City();
 		Tap("Barrack Archer");
 		Assert.True(Find("Popup Archer").activeSelf);
-		Assert.Equal("-5", Text("Popup Archer/ButtonG/Label"));
-		Assert.Equal("-100", Text("Popup Archer/ButtonM/Label"));
+		Assert.Equal("5", Text("Popup Archer/ButtonG/Label"));
+		Assert.Equal("100", Text("Popup Archer/ButtonM/Label"));
 		Assert.Equal("[ff0000]Destroyed", Text("Popup Archer/Level"));
 		Assert.Equal("Repair the barrack to train archers.", Text("Popup Archer/Cheer"));
 		Assert.Empty(Host.errors);
@@ -86,8 +86,8 @@ public class CityTests : GameTest
 		Assert.Equal("Archer Unit(Clone)", Find("Barrack Archer/Stand 2").transform.GetChild(0).name);
 		Tap("Barrack Archer");
 		Assert.Equal("[00ff24]Level 1", Text("Popup Archer/Level"));
-		Assert.Equal("-10", Text("Popup Archer/ButtonG/Label"));
-		Assert.Equal("-300", Text("Popup Archer/ButtonM/Label"));
+		Assert.Equal("10", Text("Popup Archer/ButtonG/Label"));
+		Assert.Equal("300", Text("Popup Archer/ButtonM/Label"));
 		Press("Popup Archer/ButtonM");
 		Assert.Equal("[00ff24]Level 2", Text("Popup Archer/Level"));
 		Assert.Equal("200", Text("MoneyAndGem/Display/Money"));
@@ -100,8 +100,8 @@ public class CityTests : GameTest
 	[Theory]
 	[InlineData(new[] { 3, 0, -1, -1, -1 }, "Stage 3", 0)]
 	[InlineData(new[] { 3, 3, -1, -1, -1 }, "Stage 3", 0)]
-	[InlineData(new[] { 3, 3, 0, -1, -1 }, "-200", 1)]
-	[InlineData(new[] { 3, 3, 3, 3, 3 }, "-200", 1)]
+	[InlineData(new[] { 3, 3, 0, -1, -1 }, "200", 1)]
+	[InlineData(new[] { 3, 3, 3, 3, 3 }, "200", 1)]
 	public void TheCoinButtonWaitsForTheStage(int[] stars, string label, int level)
 	{
 		City(() => { for (var i = 0; i < stars.Length; i++) DataManager.level.levelList[i].Star = stars[i]; });
@@ -111,6 +111,21 @@ public class CityTests : GameTest
 		Press("Popup Knight/ButtonM");
 		Assert.Equal(level, DataManager.hero.LevelKnight);
 		Assert.Equal(500 - 200 * level, DataManager.hero.Money);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheCoinButtonWorksAgainOnceTheNextLevelsStageIsReached()
+	{
+		City();
+		Get<BarrackController>("Barrack Knight").levelToBuildingInfoDic[2] = new LevelCity { Id = "2", Unlock = "barackknight_2" };
+		Tap("Barrack Knight");
+		Assert.False(Get<UIButton>("Popup Knight/ButtonM").isEnabled);
+		Press("Popup Knight/ButtonG");
+		Run(2);
+		Tap("Barrack Knight");
+		Assert.Equal("600", Text("Popup Knight/ButtonM/Label"));
+		Assert.True(Get<UIButton>("Popup Knight/ButtonM").isEnabled);
 		Assert.Empty(Host.errors);
 	}
 

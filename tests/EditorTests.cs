@@ -43,7 +43,7 @@ public class EditorTests : GameTest
 		}
 		Assert.Equal("Building points: 3/3", Points);
 		Assert.True(Find("Barricade 1").activeSelf);
-		Assert.False(Box(2).renderer.enabled);
+		Assert.False(Box(2).transform.GetChild(0).renderer.enabled);
 		Assert.False(Find("Tower 2").activeSelf);
 		Assert.True(Box(3).renderer.enabled);
 		Assert.Equal(new[] { 1, 1, 1, 0, 0, 0 }, DataManager.battleField.fortressList);
@@ -61,6 +61,12 @@ public class EditorTests : GameTest
 		Assert.True(Box(0).renderer.enabled);
 		Assert.Equal("Building points: 0/3", Points);
 		Assert.Equal(0, DataManager.battleField.fortressList[0]);
+		Next();
+		Next();
+		Tap(Box(2));
+		Tap(Find("Barricade 1/Fortress"));
+		Assert.False(Find("Barricade 1").activeSelf);
+		Assert.True(Box(2).transform.GetChild(0).renderer.enabled);
 		Assert.Empty(Host.errors);
 	}
 

@@ -44,6 +44,19 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void WithNoAnswerFromTheServerTheCloudCallsBackAndTheSaveReportsFailure()
+	{
+		Load("Menu Scene");
+		var answers = new System.Collections.Generic.List<string>();
+		var callback = new Boo.Lang.Callable(a => answers.Add(string.Join(",", a)));
+		Host.internetReachable = false;
+		Co(DataManager.SaveToCloud(callback));
+		Co(DataManager.LoadFromCloud(callback));
+		Assert.Equal(new[] { "False", "" }, answers);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void AnotherPlayersProfileLoadsByIdAndNoneGivesNulls()
 	{
 		Load("Menu Scene");

@@ -167,6 +167,17 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void LoadingMyDataWithNoAnswerFromTheServerSaysNoneWasFound()
+	{
+		SignIn();
+		Host.internetReachable = false;
+		Press("ButtonLoadData");
+		Run(0.1f);
+		Assert.Equal("No saved data found.", Popup());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void TheShareScreensButtonsReachTheirCallsAndReport()
 	{
 		Load("Test Scene");

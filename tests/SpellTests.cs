@@ -64,7 +64,7 @@ public class SpellTests : GameTest
 	}
 
 	[Fact]
-	public void ConfirmIsOnWhileThePointsDifferAndSavesThem()
+	public void ConfirmIsOnWhileThePointsOrLevelsDifferAndSavesThem()
 	{
 		Tab();
 		Up(1);
@@ -76,6 +76,9 @@ public class SpellTests : GameTest
 		Assert.False(Get<UIButton>("Spell Panel/ButtonConfirm").isEnabled);
 		DataManager.LoadProfile();
 		Assert.Equal((0, 1, 4), (DataManager.hero.Spell1, DataManager.hero.Spell2, DataManager.hero.SpellPoint));
+		Down(2);
+		Up(3);
+		Assert.True(Get<UIButton>("Spell Panel/ButtonConfirm").isEnabled);
 		Assert.Empty(Host.errors);
 	}
 
