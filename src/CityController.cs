@@ -38,10 +38,6 @@ public class CityController : MonoBehaviour
 		clipStr = string.Empty;
 	}
 
-	static CityController()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		instance = this;
@@ -52,16 +48,8 @@ public class CityController : MonoBehaviour
 		DataManager.LoadProfile();
 		// Used as the default when no entry below has a Star of 0 or -1.
 		levelStage = DataManager.level.levelList.Count;
-		LevelStar levelStar = default(LevelStar);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(DataManager.level.levelList);
-		while (enumerator.MoveNext())
+		foreach (LevelStar levelStar in DataManager.level.levelList)
 		{
-			object current = enumerator.Current;
-			if (!(current is LevelStar))
-			{
-				current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(LevelStar));
-			}
-			levelStar = (LevelStar)current;
 			// At the first -1 entry, the stage is the Id of the entry before it, or the first
 			// entry's own Id if it is first. For stars 3, 2, -1 the second entry's Id is used.
 			if (levelStar.Star == -1)
@@ -69,7 +57,6 @@ public class CityController : MonoBehaviour
 				if (DataManager.level.levelList.IndexOf(levelStar) > 0)
 				{
 					levelStage = UnityBuiltins.parseInt(DataManager.level.levelList[DataManager.level.levelList.IndexOf(levelStar) - 1].Id);
-					UnityRuntimeServices.Update(enumerator, levelStar);
 					break;
 				}
 				levelStage = UnityBuiltins.parseInt(DataManager.level.levelList[0].Id);
@@ -80,57 +67,37 @@ public class CityController : MonoBehaviour
 			if (levelStar.Star == 0)
 			{
 				levelStage = UnityBuiltins.parseInt(levelStar.Id);
-				UnityRuntimeServices.Update(enumerator, levelStar);
 				break;
 			}
 		}
-		LevelCity levelCity = default(LevelCity);
-		string[] array = default(string[]);
-		System.Collections.IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(DataManager.cityConfig.levelCityList);
-		while (enumerator2.MoveNext())
+		foreach (LevelCity levelCity in DataManager.cityConfig.levelCityList)
 		{
-			object current2 = enumerator2.Current;
-			if (!(current2 is LevelCity))
-			{
-				current2 = Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(LevelCity));
-			}
-			levelCity = (LevelCity)current2;
 			// Unlock has the form "name_level", so "barackknight_3" files the entry under level 3.
 			// A repeated level makes Dictionary.Add throw.
-			array = levelCity.Unlock.Split(new char[1]
+			string[] unlock = levelCity.Unlock.Split('_');
+			if (unlock[0] == "barackwarrior")
 			{
-				'_'
-			});
-			UnityRuntimeServices.Update(enumerator2, levelCity);
-			if (array[0] == "barackwarrior")
-			{
-				barrackWarrior.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(array[1]), levelCity);
-				UnityRuntimeServices.Update(enumerator2, levelCity);
+				barrackWarrior.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(unlock[1]), levelCity);
 			}
-			else if (array[0] == "barackarcher")
+			else if (unlock[0] == "barackarcher")
 			{
-				barrackArcher.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(array[1]), levelCity);
-				UnityRuntimeServices.Update(enumerator2, levelCity);
+				barrackArcher.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(unlock[1]), levelCity);
 			}
-			else if (array[0] == "barackheavy")
+			else if (unlock[0] == "barackheavy")
 			{
-				barrackHeavy.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(array[1]), levelCity);
-				UnityRuntimeServices.Update(enumerator2, levelCity);
+				barrackHeavy.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(unlock[1]), levelCity);
 			}
-			else if (array[0] == "barackranger")
+			else if (unlock[0] == "barackranger")
 			{
-				barrackRanger.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(array[1]), levelCity);
-				UnityRuntimeServices.Update(enumerator2, levelCity);
+				barrackRanger.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(unlock[1]), levelCity);
 			}
-			else if (array[0] == "barackknight")
+			else if (unlock[0] == "barackknight")
 			{
-				barrackKnight.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(array[1]), levelCity);
-				UnityRuntimeServices.Update(enumerator2, levelCity);
+				barrackKnight.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(unlock[1]), levelCity);
 			}
-			else if (array[0] == "farm")
+			else if (unlock[0] == "farm")
 			{
-				farm.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(array[1]), levelCity);
-				UnityRuntimeServices.Update(enumerator2, levelCity);
+				farm.levelToBuildingInfoDic.Add(UnityBuiltins.parseInt(unlock[1]), levelCity);
 			}
 		}
 		// Only toggles the ruin and built models. The dictionaries filled below are read later, on
@@ -159,67 +126,42 @@ public class CityController : MonoBehaviour
 		{
 			barrackKnight.Unlock();
 		}
-		Building building = default(Building);
-		string[] array2 = default(string[]);
-		UnityScript.Lang.Array array3 = default(UnityScript.Lang.Array);
-		System.Collections.IEnumerator enumerator3 = UnityRuntimeServices.GetEnumerator(DataManager.buildingConfig.buildingList);
-		while (enumerator3.MoveNext())
+		foreach (Building building in DataManager.buildingConfig.buildingList)
 		{
-			object current3 = enumerator3.Current;
-			if (!(current3 is Building))
-			{
-				current3 = Boo.Lang.Runtime.RuntimeServices.Coerce(current3, typeof(Building));
-			}
-			building = (Building)current3;
-			array2 = building.Id.Split(new char[1]
-			{
-				'_'
-			});
-			UnityRuntimeServices.Update(enumerator3, building);
+			string[] id = building.Id.Split('_');
 			// The order is coin then gem, and BarrackController reads it by index 0 and 1.
-			array3 = new UnityScript.Lang.Array(new object[2]
-			{
-				(object)building.Money,
-				(object)building.Gem
-			});
-			UnityRuntimeServices.Update(enumerator3, building);
+			UnityScript.Lang.Array cost = new UnityScript.Lang.Array(building.Money, building.Gem);
 			// Id has the form "name_level", where level is the level being bought. A duplicate Id
 			// makes Add throw.
-			if (array2[0] == "barackarcher")
+			if (id[0] == "barackarcher")
 			{
-				barrackArcher.nextLevelToCostDic.Add(UnityBuiltins.parseInt(array2[1]), array3);
-				barrackArcher.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(array2[1]), building.Id);
-				UnityRuntimeServices.Update(enumerator3, building);
+				barrackArcher.nextLevelToCostDic.Add(UnityBuiltins.parseInt(id[1]), cost);
+				barrackArcher.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(id[1]), building.Id);
 			}
-			else if (array2[0] == "barackwarrior")
+			else if (id[0] == "barackwarrior")
 			{
-				barrackWarrior.nextLevelToCostDic.Add(UnityBuiltins.parseInt(array2[1]), array3);
-				barrackWarrior.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(array2[1]), building.Id);
-				UnityRuntimeServices.Update(enumerator3, building);
+				barrackWarrior.nextLevelToCostDic.Add(UnityBuiltins.parseInt(id[1]), cost);
+				barrackWarrior.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(id[1]), building.Id);
 			}
-			else if (array2[0] == "barackheavy")
+			else if (id[0] == "barackheavy")
 			{
-				barrackHeavy.nextLevelToCostDic.Add(UnityBuiltins.parseInt(array2[1]), array3);
-				barrackHeavy.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(array2[1]), building.Id);
-				UnityRuntimeServices.Update(enumerator3, building);
+				barrackHeavy.nextLevelToCostDic.Add(UnityBuiltins.parseInt(id[1]), cost);
+				barrackHeavy.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(id[1]), building.Id);
 			}
-			else if (array2[0] == "barackranger")
+			else if (id[0] == "barackranger")
 			{
-				barrackRanger.nextLevelToCostDic.Add(UnityBuiltins.parseInt(array2[1]), array3);
-				barrackRanger.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(array2[1]), building.Id);
-				UnityRuntimeServices.Update(enumerator3, building);
+				barrackRanger.nextLevelToCostDic.Add(UnityBuiltins.parseInt(id[1]), cost);
+				barrackRanger.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(id[1]), building.Id);
 			}
-			else if (array2[0] == "barackknight")
+			else if (id[0] == "barackknight")
 			{
-				barrackKnight.nextLevelToCostDic.Add(UnityBuiltins.parseInt(array2[1]), array3);
-				barrackKnight.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(array2[1]), building.Id);
-				UnityRuntimeServices.Update(enumerator3, building);
+				barrackKnight.nextLevelToCostDic.Add(UnityBuiltins.parseInt(id[1]), cost);
+				barrackKnight.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(id[1]), building.Id);
 			}
-			else if (array2[0] == "farm")
+			else if (id[0] == "farm")
 			{
-				farm.nextLevelToCostDic.Add(UnityBuiltins.parseInt(array2[1]), array3);
-				farm.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(array2[1]), building.Id);
-				UnityRuntimeServices.Update(enumerator3, building);
+				farm.nextLevelToCostDic.Add(UnityBuiltins.parseInt(id[1]), cost);
+				farm.levelToBarrackIDDic.Add(UnityBuiltins.parseInt(id[1]), building.Id);
 			}
 		}
 	}
@@ -228,27 +170,27 @@ public class CityController : MonoBehaviour
 	{
 		// Remembers which city camera clip played last, then re-enables the coin and gem display
 		// once that clip stops. clipStr is cleared so this fires once per move.
-		if (!(MenuController.GetState() != "CITY"))
+		if (MenuController.GetState() == "CITY")
 		{
-			if (((Component)Camera.main).animation.IsPlaying("citytobase_n"))
+			if (Camera.main.animation.IsPlaying("citytobase_n"))
 			{
 				clipStr = "citytobase_n";
 			}
-			else if (((Component)Camera.main).animation.IsPlaying("citytomap_n"))
+			else if (Camera.main.animation.IsPlaying("citytomap_n"))
 			{
 				clipStr = "citytomap_n";
 			}
-			else if (((Component)Camera.main).animation.IsPlaying("herotocity_n"))
+			else if (Camera.main.animation.IsPlaying("herotocity_n"))
 			{
 				clipStr = "herotocity_n";
 			}
-			else if (((Component)Camera.main).animation.IsPlaying("citytococial_n"))
+			else if (Camera.main.animation.IsPlaying("citytococial_n"))
 			{
 				clipStr = "citytococial_n";
 			}
-			if (!(clipStr == string.Empty))
+			if (clipStr != string.Empty)
 			{
-				if ((clipStr == "citytobase_n" && !((Component)Camera.main).animation.IsPlaying("citytobase_n")) || (clipStr == "citytomap_n" && !((Component)Camera.main).animation.IsPlaying("citytomap_n")) || (clipStr == "herotocity_n" && !((Component)Camera.main).animation.IsPlaying("herotocity_n")) || (clipStr == "citytococial_n" && !((Component)Camera.main).animation.IsPlaying("citytococial_n")))
+				if ((clipStr == "citytobase_n" && !Camera.main.animation.IsPlaying("citytobase_n")) || (clipStr == "citytomap_n" && !Camera.main.animation.IsPlaying("citytomap_n")) || (clipStr == "herotocity_n" && !Camera.main.animation.IsPlaying("herotocity_n")) || (clipStr == "citytococial_n" && !Camera.main.animation.IsPlaying("citytococial_n")))
 				{
 					MoneyAndGemScript.EnabledMoneyAndGem(true);
 					clipStr = string.Empty;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Linq;
 using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class ProgressManager : MonoBehaviour
@@ -70,10 +69,7 @@ public class ProgressManager : MonoBehaviour
 	}
 	
 	static MissionObject GetMissionObject(String id) {
-		MissionObject mission;
-		IEnumerator tempVarItem5 = UnityRuntimeServices.GetEnumerator(DataManager.mission.objects);
-		while (tempVarItem5.MoveNext()) {
-			mission = ((MissionObject)(tempVarItem5.Current));
+		foreach (MissionObject mission in DataManager.mission.objects) {
 			if (mission.ID == id) {
 				return mission;
 			}
@@ -82,10 +78,7 @@ public class ProgressManager : MonoBehaviour
 	}
 	
 	static AchievementObject GetAchievementObject(String id) {
-		AchievementObject achievement;
-		IEnumerator tempVarItem6 = UnityRuntimeServices.GetEnumerator(DataManager.player.achievements);
-		while (tempVarItem6.MoveNext()) {
-			achievement = ((AchievementObject)(tempVarItem6.Current));
+		foreach (AchievementObject achievement in DataManager.player.achievements) {
 			if (achievement.ID == id) {
 				return achievement;
 			}

@@ -31,13 +31,6 @@ namespace Boo.Lang.Runtime
 
 		public static bool ToBool(object o) => o switch { null => false, bool b => b, string s => s.Length > 0, _ when IsNumber(o) => Convert.ToDouble(o) != 0, _ => true };
 
-		public static object Coerce(object value, Type type)
-		{
-			if (value == null || type.IsInstanceOfType(value)) return value;
-			if (value is IConvertible) return Convert.ChangeType(value, type);
-			throw new InvalidCastException($"Cannot coerce {value.GetType()} to {type}");
-		}
-
 		public static string op_Addition(string a, string b) => a + b;
 		public static string op_Addition(string a, object b) => a + b;
 		public static string op_Addition(object a, string b) => a + b;

@@ -1,6 +1,5 @@
 // Stand-in for the UnityScript runtime helpers that the scripts call.
 using System;
-using System.Collections;
 
 namespace UnityScript.Lang
 {
@@ -22,11 +21,5 @@ namespace UnityScript.Lang
 			if (i == start) throw new FormatException($"parseInt: no number in \"{s}\"");
 			return int.Parse(s.Substring(0, i));
 		}
-	}
-
-	public static class UnityRuntimeServices
-	{
-		public static IEnumerator GetEnumerator(object o) => o as IEnumerator ?? ((IEnumerable)o).GetEnumerator();
-		public static void Update(IEnumerator e, object value) { }
 	}
 }
