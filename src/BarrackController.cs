@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -83,7 +82,7 @@ public class BarrackController : MonoBehaviour
 	public virtual void Awake()
 	{
 		panelPopup.SetActive(false);
-		duration = ((PopupAnimationScript)((Component)this).gameObject.GetComponent(typeof(PopupAnimationScript))).duration;
+		duration = ((PopupAnimationScript)gameObject.GetComponent(typeof(PopupAnimationScript))).duration;
 		selecter.SetActive(false);
 	}
 
@@ -120,52 +119,52 @@ public class BarrackController : MonoBehaviour
 
 	public virtual void PlaceAllyModel(int level)
 	{
-		GameObject gameObject = null;
+		GameObject allyPrefab = null;
 		// Level 0 means ruined, so no model is placed. The farm never loads a model, so its
 		// positions stay empty.
 		if (level > 0)
 		{
 			if (barrackName == "Archer")
 			{
-				gameObject = (GameObject)Resources.Load(new StringBuilder().Append("Unit/UnitAllies - Archer ").Append(level).ToString(), typeof(GameObject));
+				allyPrefab = (GameObject)Resources.Load("Unit/UnitAllies - Archer " + level, typeof(GameObject));
 			}
 			else if (barrackName == "Warrior")
 			{
-				gameObject = (GameObject)Resources.Load(new StringBuilder().Append("Unit/UnitAllies - Warrior ").Append(level).ToString(), typeof(GameObject));
+				allyPrefab = (GameObject)Resources.Load("Unit/UnitAllies - Warrior " + level, typeof(GameObject));
 			}
 			else if (barrackName == "Heavy")
 			{
-				gameObject = (GameObject)Resources.Load(new StringBuilder().Append("Unit/UnitAllies - Heavy ").Append(level).ToString(), typeof(GameObject));
+				allyPrefab = (GameObject)Resources.Load("Unit/UnitAllies - Heavy " + level, typeof(GameObject));
 			}
 			else if (barrackName == "Ranger")
 			{
-				gameObject = (GameObject)Resources.Load(new StringBuilder().Append("Unit/UnitAllies - Ranger ").Append(level).ToString(), typeof(GameObject));
+				allyPrefab = (GameObject)Resources.Load("Unit/UnitAllies - Ranger " + level, typeof(GameObject));
 			}
 			else if (barrackName == "Knight")
 			{
-				gameObject = (GameObject)Resources.Load(new StringBuilder().Append("Unit/UnitAllies - Knight ").Append(level).ToString(), typeof(GameObject));
+				allyPrefab = (GameObject)Resources.Load("Unit/UnitAllies - Knight " + level, typeof(GameObject));
 			}
 		}
-		if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+		if (allyPrefab != null)
 		{
-			for (int i = 0; i < ((System.Array)standingPosition).Length; i++)
+			for (int i = 0; i < standingPosition.Length; i++)
 			{
 				if (standingPosition[i].transform.childCount > 0)
 				{
 					// DestroyImmediate runs in the same call, so each position never holds more
 					// than one model when the new one is added.
-					UnityEngine.Object.DestroyImmediate((UnityEngine.Object)((Component)standingPosition[i].transform.GetChild(0)).gameObject);
+					DestroyImmediate(standingPosition[i].transform.GetChild(0).gameObject);
 				}
-				GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)gameObject, standingPosition[i].transform.position, gameObject.transform.rotation);
+				GameObject ally = (GameObject)Instantiate(allyPrefab, standingPosition[i].transform.position, allyPrefab.transform.rotation);
 				// The gameplay components are stripped so the copy only stands on display. The
 				// "enemyList" child must exist, or the later line throws.
-				UnityEngine.Object.DestroyImmediate((UnityEngine.Object)(UnitScript)gameObject2.GetComponent(typeof(UnitScript)));
-				UnityEngine.Object.DestroyImmediate((UnityEngine.Object)(NavMeshAgent)gameObject2.GetComponent(typeof(NavMeshAgent)));
-				UnityEngine.Object.DestroyImmediate((UnityEngine.Object)((Component)gameObject2.transform.FindChild("enemyList")).gameObject);
-				gameObject2.transform.localEulerAngles = new Vector3(0, 90, 0);
+				DestroyImmediate(ally.GetComponent(typeof(UnitScript)));
+				DestroyImmediate(ally.GetComponent(typeof(NavMeshAgent)));
+				DestroyImmediate(ally.transform.FindChild("enemyList").gameObject);
+				ally.transform.localEulerAngles = new Vector3(0, 90, 0);
 				// Parenting is done after positioning, so the instance keeps the world position it
 				// was spawned at.
-				gameObject2.transform.parent = standingPosition[i].transform;
+				ally.transform.parent = standingPosition[i].transform;
 			}
 		}
 	}
@@ -178,17 +177,17 @@ public class BarrackController : MonoBehaviour
 	{
 		// Taps count only on the city screen, with no camera animation running and no other popup
 		// open.
-		if (!(MenuController.GetState() != "CITY"))
+		if (MenuController.GetState() == "CITY")
 		{
-			if (!((Component)Camera.main).animation.isPlaying)
+			if (!Camera.main.animation.isPlaying)
 			{
 				if (!MenuController.showPopup)
 				{
-					Ray val = GameObject.Find("Camera").camera.ScreenPointToRay(Input.mousePosition);
-					RaycastHit val2 = default(RaycastHit);
+					Ray ray = GameObject.Find("Camera").camera.ScreenPointToRay(Input.mousePosition);
+					RaycastHit hit;
 					// Opens when the ray hits nothing or hits this building. Another collider in
 					// front blocks the tap.
-					if (!Physics.Raycast(val, out val2, float.PositiveInfinity) || !((UnityEngine.Object)((Component)val2.collider).gameObject != (UnityEngine.Object)((Component)this).gameObject))
+					if (!Physics.Raycast(ray, out hit, float.PositiveInfinity) || hit.collider.gameObject == gameObject)
 					{
 						MenuController.ShowPopup();
 						selecter.SetActive(true);
@@ -201,7 +200,7 @@ public class BarrackController : MonoBehaviour
 
 	public virtual void InvokeShowPopup()
 	{
-		((Component)this).gameObject.SendMessage("OpenTweenPopup", panelPopup);
+		gameObject.SendMessage("OpenTweenPopup", panelPopup);
 		// Sets onRepairing for one second, so Upgrade and ClosePopup ignore taps made while the
 		// popup opens.
 		StartCoroutine(DelayBeforeAction(1));
@@ -209,25 +208,25 @@ public class BarrackController : MonoBehaviour
 		{
 			if (IsMaxLevel())
 			{
-				((Component)upgradeMBT).gameObject.SetActive(false);
-				((Component)upgradeGBT).gameObject.SetActive(false);
-				lvLabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("[00ff24]", TextManager.GetText("Level")), " "), TextManager.GetText("Max"));
+				upgradeMBT.gameObject.SetActive(false);
+				upgradeGBT.gameObject.SetActive(false);
+				lvLabel.text = "[00ff24]" + TextManager.GetText("Level") + " " + TextManager.GetText("Max");
 				cheerLabel.text = string.Empty;
 			}
 			else
 			{
 				UpdateBuyByMoneyButton();
-				((UILabel)((Component)((Component)upgradeGBT).gameObject.transform.Find("Label")).GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, nextLevelToCostDic[level + 1][1]);
-				lvLabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("[00ff24]", TextManager.GetText("Level")), " "), level);
+				((UILabel)upgradeGBT.gameObject.transform.Find("Label").GetComponent(typeof(UILabel))).text = string.Empty + nextLevelToCostDic[level + 1][1];
+				lvLabel.text = "[00ff24]" + TextManager.GetText("Level") + " " + level;
 				cheerLabel.text = TextManager.GetText("Cheer");
 			}
 		}
 		else
 		{
 			UpdateBuyByMoneyButton();
-			((UILabel)((Component)((Component)upgradeGBT).gameObject.transform.Find("Label")).GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, nextLevelToCostDic[1][1]);
-			lvLabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("[ff0000]", TextManager.GetText("Destroy"));
-			cheerLabel.text = TextManager.GetText(Boo.Lang.Runtime.RuntimeServices.op_Addition("Repair ", barrackName));
+			((UILabel)upgradeGBT.gameObject.transform.Find("Label").GetComponent(typeof(UILabel))).text = string.Empty + nextLevelToCostDic[1][1];
+			lvLabel.text = "[ff0000]" + TextManager.GetText("Destroy");
+			cheerLabel.text = TextManager.GetText("Repair " + barrackName);
 		}
 	}
 
@@ -293,15 +292,15 @@ public class BarrackController : MonoBehaviour
 			if (!IsMaxLevel())
 			{
 				UpdateBuyByMoneyButton();
-				((UILabel)((Component)((Component)upgradeGBT).gameObject.transform.Find("Label")).GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, nextLevelToCostDic[level + 1][1]);
+				((UILabel)upgradeGBT.gameObject.transform.Find("Label").GetComponent(typeof(UILabel))).text = string.Empty + nextLevelToCostDic[level + 1][1];
 			}
-			lvLabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("[00ff24]", TextManager.GetText("Level")), " "), level);
+			lvLabel.text = "[00ff24]" + TextManager.GetText("Level") + " " + level;
 			cheerLabel.text = TextManager.GetText("Cheer");
 			if (IsMaxLevel())
 			{
-				((Component)upgradeMBT).gameObject.SetActive(false);
-				((Component)upgradeGBT).gameObject.SetActive(false);
-				lvLabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("[00ff24]", TextManager.GetText("Level")), " "), TextManager.GetText("Max"));
+				upgradeMBT.gameObject.SetActive(false);
+				upgradeGBT.gameObject.SetActive(false);
+				lvLabel.text = "[00ff24]" + TextManager.GetText("Level") + " " + TextManager.GetText("Max");
 				cheerLabel.text = string.Empty;
 			}
 			PlaceAllyModel(level);
@@ -312,7 +311,7 @@ public class BarrackController : MonoBehaviour
 	{
 		if (!onRepairing)
 		{
-			((Component)this).gameObject.SendMessage("CloseTweenPopup", panelPopup);
+			gameObject.SendMessage("CloseTweenPopup", panelPopup);
 			Invoke("InvokeClosePopup", duration);
 			selecter.SetActive(false);
 		}
@@ -337,13 +336,13 @@ public class BarrackController : MonoBehaviour
 		if (UnityScript.Lang.UnityBuiltins.parseInt(levelToBuildingInfoDic[level + 1].Id) > CityController.levelStage)
 		{
 			upgradeMBT.isEnabled = false;
-			((UILabel)((Component)((Component)upgradeMBT).gameObject.transform.Find("Label")).GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(TextManager.GetText("Stage"), " "), levelToBuildingInfoDic[level + 1].Id);
+			((UILabel)upgradeMBT.gameObject.transform.Find("Label").GetComponent(typeof(UILabel))).text = TextManager.GetText("Stage") + " " + levelToBuildingInfoDic[level + 1].Id;
 		}
 		else
 		{
 			upgradeMBT.isEnabled = true;
-			((Component)upgradeMBT).gameObject.SetActive(true);
-			((UILabel)((Component)((Component)upgradeMBT).gameObject.transform.Find("Label")).GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, nextLevelToCostDic[level + 1][0]);
+			upgradeMBT.gameObject.SetActive(true);
+			((UILabel)upgradeMBT.gameObject.transform.Find("Label").GetComponent(typeof(UILabel))).text = string.Empty + nextLevelToCostDic[level + 1][0];
 		}
 	}
 
@@ -356,14 +355,14 @@ public class BarrackController : MonoBehaviour
 		unlock = true;
 		oldBarrack.SetActive(false);
 		particleBuildObj1.SetActive(true);
-		yield return (object)new WaitForSeconds(particle1Duration);
+		yield return new WaitForSeconds(particle1Duration);
 		particleBuildObj1.SetActive(false);
 		particleBuildObj2.SetActive(true);
 		newBarrack.SetActive(true);
 		// Cleared when the new building appears, so the popup works again while the second
 		// particle is still playing.
 		onRepairing = false;
-		yield return (object)new WaitForSeconds(particle2Duration);
+		yield return new WaitForSeconds(particle2Duration);
 		particleBuildObj2.SetActive(false);
 	}
 
@@ -373,7 +372,7 @@ public class BarrackController : MonoBehaviour
 	public virtual System.Collections.IEnumerator DelayBeforeAction(float delayTime)
 	{
 		onRepairing = true;
-		yield return (object)new WaitForSeconds(delayTime);
+		yield return new WaitForSeconds(delayTime);
 		onRepairing = false;
 	}
 

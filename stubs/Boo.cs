@@ -30,17 +30,5 @@ namespace Boo.Lang.Runtime
 		}
 
 		public static bool ToBool(object o) => o switch { null => false, bool b => b, string s => s.Length > 0, _ when IsNumber(o) => Convert.ToDouble(o) != 0, _ => true };
-
-		public static string op_Addition(string a, string b) => a + b;
-		public static string op_Addition(string a, object b) => a + b;
-		public static string op_Addition(object a, string b) => a + b;
-		public static object op_Addition(object a, object b)
-		{
-			if (a is string || b is string) return string.Concat(a, b);
-			if (a is int x && b is int y) return x + y;
-			if (IsIntegral(a) && IsIntegral(b)) return Convert.ToInt64(a) + Convert.ToInt64(b);
-			if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a) + Convert.ToDouble(b);
-			throw new InvalidOperationException($"Cannot add {a?.GetType()} and {b?.GetType()}");
-		}
 	}
 }
