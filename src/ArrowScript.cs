@@ -1,17 +1,17 @@
 [System.Serializable]
 public class ArrowScript : UnityEngine.MonoBehaviour {
 /* SET IN INSPECTOR */
-    public System.Int32 attackerType = 1;
+    public int attackerType = 1;
 
 
-    public UnityEngine.@GameObject target;
-    public System.Boolean exploseOnTarget;
-    public System.Int32 arrowDMG;
-    public System.Single step = 1;
-    public System.String tagTarget;
+    public UnityEngine.GameObject target;
+    public bool exploseOnTarget;
+    public int arrowDMG;
+    public float step = 1;
+    public string tagTarget;
     private UnityEngine.Vector3 vtTg;
     private UnityEngine.Vector3 startTg;
-    private UnityEngine.@GameObject explosionCheckingObj;
+    private UnityEngine.GameObject explosionCheckingObj;
     private Damage_Explosion damage_Explosion;
     
     public virtual void Awake() {
@@ -27,8 +27,7 @@ public class ArrowScript : UnityEngine.MonoBehaviour {
         
     }
 
-    public virtual void addTarget(UnityEngine.@GameObject tg, System.Int32 arrDMG, System.String tagTg, System.Int32 atkType) {
-        System.Boolean spearTowerChk = true;
+    public virtual void addTarget(UnityEngine.GameObject tg, int arrDMG, string tagTg, int atkType) {
         this.attackerType = atkType;
         this.target = tg;
         this.arrowDMG = arrDMG;
@@ -58,7 +57,7 @@ public class ArrowScript : UnityEngine.MonoBehaviour {
 
             if(tagTarget == "Enemy") {
                 // Only enemies marked as towers get the raised aim point.
-                if(((EnemyScript) (tg.GetComponent(typeof(EnemyScript)) as EnemyScript)).isTower == spearTowerChk) {
+                if((tg.GetComponent(typeof(EnemyScript)) as EnemyScript).isTower) {
                     vtTg = vtTg + UnityEngine.Vector3.up / 1.5f;
                 }
             }
@@ -85,10 +84,10 @@ public class ArrowScript : UnityEngine.MonoBehaviour {
             this.transform.LookAt(vtTg);
             if(this.transform.position == vtTg) {
                 UnityEngine.Vector3 newDirection = target.transform.position - this.startTg;
-                System.Single mag1 = newDirection.magnitude;
+                float mag1 = newDirection.magnitude;
                 UnityEngine.Vector3 direction1 = newDirection / mag1;
                 UnityEngine.Vector3 newDirection2 = vtTg - this.startTg;
-                System.Single mag2 = newDirection2.magnitude;
+                float mag2 = newDirection2.magnitude;
                 UnityEngine.Vector3 direction2 = newDirection2 / mag2;
 
                 // The arrow counts as a hit if the target is within 1 unit of the landing point,
@@ -97,25 +96,25 @@ public class ArrowScript : UnityEngine.MonoBehaviour {
                 if(UnityEngine.Vector3.Distance(this.transform.position, target.transform.position) < 1 ||
                    direction1.z == direction2.z) {
                     if(tagTarget == "Player") {
-                        ((PlayerScript) (target.GetComponent(typeof(PlayerScript)) as PlayerScript)).UpdateHealth(-arrowDMG);
+                        (target.GetComponent(typeof(PlayerScript)) as PlayerScript).UpdateHealth(-arrowDMG);
                     }
                     else if(tagTarget == "UnitPlayer") {
-                        ((UnitScript) (target.GetComponent(typeof(UnitScript)) as UnitScript)).UpdateHealth(-arrowDMG, attackerType);
+                        (target.GetComponent(typeof(UnitScript)) as UnitScript).UpdateHealth(-arrowDMG, attackerType);
                     }
                     else if(tagTarget == "Enemy" || tagTarget == "FortressEnemy") {
-                        ((EnemyScript) (target.GetComponent(typeof(EnemyScript)) as EnemyScript)).UpdateHealth(-arrowDMG, attackerType);
+                        (target.GetComponent(typeof(EnemyScript)) as EnemyScript).UpdateHealth(-arrowDMG, attackerType);
                     }
                     else if(tagTarget == "CastlePlayer") {
                         // attacker type : for upgrade defend castle
-                        ((PlayerTowerScript) (target.GetComponent(typeof(PlayerTowerScript)) as PlayerTowerScript)).UpdateHealth(-arrowDMG, attackerType);
+                        (target.GetComponent(typeof(PlayerTowerScript)) as PlayerTowerScript).UpdateHealth(-arrowDMG, attackerType);
                     }
                     else if(tagTarget == "CastleEnemy") {
                         // attacker type : for upgrade attack castle
-                        ((EnemyTowerScript) (target.GetComponent(typeof(EnemyTowerScript)) as EnemyTowerScript)).UpdateHealth(-arrowDMG, attackerType);
+                        (target.GetComponent(typeof(EnemyTowerScript)) as EnemyTowerScript).UpdateHealth(-arrowDMG, attackerType);
                     }
                     else if(tagTarget == "KeyTrapEnemy") {
                         // attacker type : for upgrade attack ore
-                        ((KeyTrapScript) (target.GetComponent(typeof(KeyTrapScript)) as KeyTrapScript)).UpdateHealth(-arrowDMG, attackerType);
+                        (target.GetComponent(typeof(KeyTrapScript)) as KeyTrapScript).UpdateHealth(-arrowDMG, attackerType);
                     }
 
                     if(exploseOnTarget) {
@@ -141,25 +140,25 @@ public class ArrowScript : UnityEngine.MonoBehaviour {
         // second time.
         if(hitObject.collider.gameObject == target) {
             if(tagTarget == "Player") {
-                ((PlayerScript) (target.GetComponent(typeof(PlayerScript)) as PlayerScript)).UpdateHealth(-arrowDMG);
+                (target.GetComponent(typeof(PlayerScript)) as PlayerScript).UpdateHealth(-arrowDMG);
             }
             else if(tagTarget == "UnitPlayer") {
-                ((UnitScript) (target.GetComponent(typeof(UnitScript)) as UnitScript)).UpdateHealth(-arrowDMG, attackerType);
+                (target.GetComponent(typeof(UnitScript)) as UnitScript).UpdateHealth(-arrowDMG, attackerType);
             }
             else if(tagTarget == "Enemy" || tagTarget == "FortressEnemy") {
-                ((EnemyScript) (target.GetComponent(typeof(EnemyScript)) as EnemyScript)).UpdateHealth(-arrowDMG, attackerType);
+                (target.GetComponent(typeof(EnemyScript)) as EnemyScript).UpdateHealth(-arrowDMG, attackerType);
             }
             else if(tagTarget == "CastlePlayer") {
                 // attacker type : for upgrade defend castle
-                ((PlayerTowerScript) (target.GetComponent(typeof(PlayerTowerScript)) as PlayerTowerScript)).UpdateHealth(-arrowDMG, attackerType);
+                (target.GetComponent(typeof(PlayerTowerScript)) as PlayerTowerScript).UpdateHealth(-arrowDMG, attackerType);
             }
             else if(tagTarget == "CastleEnemy") {
                 // attacker type : for upgrade attack castle
-                ((EnemyTowerScript) (target.GetComponent(typeof(EnemyTowerScript)) as EnemyTowerScript)).UpdateHealth(-arrowDMG, attackerType);
+                (target.GetComponent(typeof(EnemyTowerScript)) as EnemyTowerScript).UpdateHealth(-arrowDMG, attackerType);
             }
             else if(tagTarget == "KeyTrapEnemy") {
                 // attacker type : for upgrade attack ore
-                ((KeyTrapScript) (target.GetComponent(typeof(KeyTrapScript)) as KeyTrapScript)).UpdateHealth(-arrowDMG, attackerType);
+                (target.GetComponent(typeof(KeyTrapScript)) as KeyTrapScript).UpdateHealth(-arrowDMG, attackerType);
             }
 
             if(this.exploseOnTarget) {

@@ -2,7 +2,7 @@
 public class CutSceneController : UnityEngine.MonoBehaviour {
 /* SET IN INSPECTOR */
     /* Cut Scene Animation */
-    public UnityEngine.@GameObject cutScenePanel;
+    public UnityEngine.GameObject cutScenePanel;
     public UnityEngine.AnimationClip moveInAnimation = null;
     public UnityEngine.AnimationClip moveOutAnimation = null;
 
@@ -10,18 +10,18 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
     public UILabel cutSceneLabel;
     public UISprite leftSprite;
     public UISprite rightSprite;
-    public System.Single textSpeed = 3F;
-    public System.Single readTime = 100000F;
+    public float textSpeed = 3F;
+    public float readTime = 100000F;
 
     /* MiniTutor */
-    public UnityEngine.@GameObject miniTutorPanel;
+    public UnityEngine.GameObject miniTutorPanel;
     public UISprite spriteShow;
     public UILabel descLB;
 
     /* Private */
-    private System.Single realTextSpeed;
-    private System.Boolean forceSkip;
-    private System.Boolean onLoseCutScene = false;
+    private float realTextSpeed;
+    private bool forceSkip;
+    private bool onLoseCutScene = false;
     
     // Use this for initialization
     public virtual void Start() {
@@ -43,7 +43,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
         this.cutScenePanel.animation.AddClip(this.moveOutAnimation, this.moveOutAnimation.name);
         
         /* Clear All Text */
-        this.cutSceneLabel.text = System.String.Empty;
+        this.cutSceneLabel.text = string.Empty;
         
         /* Load All Text Story */
         TextManager.LoadTextAssetName("description");
@@ -64,7 +64,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
         }
     }
 
-    public virtual System.Boolean CheckShowBoost() {
+    public virtual bool CheckShowBoost() {
         foreach(LevelStar Star in DataManager.level.levelList) {
             // Star.Id is a string parsed to an int. A star count above -1 for the current level
             // means the boost popup is offered before the cut scene.
@@ -107,7 +107,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
         GameControl.Paused();
 
         /* Clear All Text */
-        this.cutSceneLabel.text = System.String.Empty;
+        this.cutSceneLabel.text = string.Empty;
 
         /* Initialize CutScene Sprite Image */
         this.leftSprite.spriteName = "null";
@@ -122,10 +122,10 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
         // The extra 0.25 s lets the move-in animation finish before any text is typed.
         yield return new UnityEngine.WaitForSeconds(this.moveInAnimation.length + 0.25f);
 
-        System.Int32 pageLength = TextManager.GetDialogPageLength("Level " + LevelSetup.levelIndexToSet);
+        int pageLength = TextManager.GetDialogPageLength("Level " + LevelSetup.levelIndexToSet);
 
         /* For All Story Per Level */
-        for(System.Int32 index = 0; index < pageLength; ++index) {
+        for(int index = 0; index < pageLength; ++index) {
             // "Hero01" in the dialog is replaced by the player's current outfit. A body "ClothK"
             // maps to "Hero0" followed by K+1, so "Cloth2" gives "Hero03". This assumes the body
             // starts with "Cloth" and that K+1 is a single digit.
@@ -145,7 +145,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
             yield return StartCoroutine(ReadStory(TextManager.GetText("Level " + LevelSetup.levelIndexToSet + "-" + (index + 1))));
             
             /* Read Text until Timeout or Skip */
-            System.Single timer = 0;
+            float timer = 0;
 
             // With the default readTime of 100000 a page almost never times out, so in practice a
             // click moves to the next page. Time.deltaTime still advances while paused unless the
@@ -194,7 +194,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
     /// </summary>
     public virtual System.Collections.IEnumerator LoseCutSceneSequence() {
         /* Clear All Text */
-        this.cutSceneLabel.text = System.String.Empty;
+        this.cutSceneLabel.text = string.Empty;
         
         /* Initialize CutScene Sprite Image */
         this.leftSprite.spriteName = "null";
@@ -209,10 +209,10 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
         this.cutScenePanel.animation.Play(this.moveInAnimation.name);
         yield return new UnityEngine.WaitForSeconds(this.moveInAnimation.length + 0.25f);
         
-        System.Int32 pageLength = TextManager.GetDialogPageLength("Defeat Level " + LevelSetup.levelIndexToSet);
+        int pageLength = TextManager.GetDialogPageLength("Defeat Level " + LevelSetup.levelIndexToSet);
         
         /* For All Story Per Level */
-        for(System.Int32 index = 0; index < pageLength; ++index) {
+        for(int index = 0; index < pageLength; ++index) {
             if(TextManager.GetLeftSprite("Defeat Level " + LevelSetup.levelIndexToSet + "-" + (index + 1)) == "Hero01" && DataManager.hero.Body != "null") {
                 this.leftSprite.spriteName = "Hero0" + (UnityScript.Lang.UnityBuiltins.parseInt(DataManager.hero.Body.Substring("Cloth".Length)) + 1);
             }
@@ -229,7 +229,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
             yield return StartCoroutine(ReadStory(TextManager.GetText("Defeat Level " + LevelSetup.levelIndexToSet + "-" + (index + 1))));
             
             /* Read Text until Timeout or Skip */
-            System.Single timer = 0;
+            float timer = 0;
 
             while(timer < this.readTime) {
                 if(this.forceSkip == false) {
@@ -257,9 +257,9 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
     /// Types storyText one character per realTextSpeed. A skip jumps straight to the full text, and
     /// an empty string just sets the label to empty.
     /// </summary>
-    public virtual System.Collections.IEnumerator ReadStory(System.String storyText) {
-        System.Int32 index = 0;
-        System.String currentText = System.String.Empty;
+    public virtual System.Collections.IEnumerator ReadStory(string storyText) {
+        int index = 0;
+        string currentText = string.Empty;
         
         while(index < storyText.Length) {
             if(this.forceSkip == false) {
@@ -281,7 +281,7 @@ public class CutSceneController : UnityEngine.MonoBehaviour {
         this.cutSceneLabel.text = currentText;
     }
 
-    public virtual System.Boolean IsOnLoseCutScene() {
+    public virtual bool IsOnLoseCutScene() {
         return this.onLoseCutScene;
     }
 

@@ -1,11 +1,11 @@
 [System.Serializable]
 public class Damage_Explosion : UnityEngine.MonoBehaviour {
-    public System.Int32 attackerType = 1;
+    public int attackerType = 1;
 
 
     public TargetType explosiveTarget = TargetType.Allies;
-    public UnityEngine.@GameObject mainTarget;
-    public System.Int32 damage;
+    public UnityEngine.GameObject mainTarget;
+    public int damage;
     // Use this for initialization
     public virtual void Start() {
         
@@ -41,23 +41,23 @@ public class Damage_Explosion : UnityEngine.MonoBehaviour {
         if(hitObject.collider.gameObject != mainTarget) {
             if(explosiveTarget == TargetType.Allies) {
                 if(hitObject.collider.gameObject.tag == "Player") {
-                    ((PlayerScript) (hitObject.collider.gameObject.GetComponent(typeof(PlayerScript)) as PlayerScript)).UpdateHealth(-damage);
+                    (hitObject.collider.gameObject.GetComponent(typeof(PlayerScript)) as PlayerScript).UpdateHealth(-damage);
                 }
                 else if(hitObject.collider.gameObject.tag == "UnitPlayer") {
-                    ((UnitScript) (hitObject.collider.gameObject.GetComponent(typeof(UnitScript)) as UnitScript)).UpdateHealth(-damage, attackerType);
+                    (hitObject.collider.gameObject.GetComponent(typeof(UnitScript)) as UnitScript).UpdateHealth(-damage, attackerType);
                 }
                 else if(hitObject.collider.gameObject.tag == "CastlePlayer") {
                     // attacker type : for upgrade defend castle
-                    ((PlayerTowerScript) (hitObject.collider.gameObject.GetComponent(typeof(PlayerTowerScript)) as PlayerTowerScript)).UpdateHealth(-damage, attackerType);
+                    (hitObject.collider.gameObject.GetComponent(typeof(PlayerTowerScript)) as PlayerTowerScript).UpdateHealth(-damage, attackerType);
                 }
             }
             else {
                 if(hitObject.collider.gameObject.tag == "Enemy" || hitObject.collider.gameObject.tag == "FortressEnemy") {
-                    ((EnemyScript) (hitObject.collider.gameObject.GetComponent(typeof(EnemyScript)) as EnemyScript)).UpdateHealth(-damage, attackerType);
+                    (hitObject.collider.gameObject.GetComponent(typeof(EnemyScript)) as EnemyScript).UpdateHealth(-damage, attackerType);
                 }
                 else if(hitObject.collider.gameObject.tag == "CastleEnemy") {
                     // attacker type : for upgrade attack castle
-                    ((EnemyTowerScript) (hitObject.collider.gameObject.GetComponent(typeof(EnemyTowerScript)) as EnemyTowerScript)).UpdateHealth(-damage, attackerType);
+                    (hitObject.collider.gameObject.GetComponent(typeof(EnemyTowerScript)) as EnemyTowerScript).UpdateHealth(-damage, attackerType);
                 }
             }
         }

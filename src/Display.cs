@@ -1,7 +1,7 @@
 [System.Serializable]
 public class Display : UnityEngine.MonoBehaviour
 {
-    public UnityEngine.@GameObject target;
+    public UnityEngine.GameObject target;
 
     private UnityEngine.Vector3 position = new UnityEngine.Vector3();
 
