@@ -30,10 +30,10 @@ public class BoostShopController : MonoBehaviour
 	{
 		foreach (BoostObject boost in DataManager.boostConfig.BoostList)
 		{
-			GameObject gameObject1 = NGUITools.AddChild(this.grid.gameObject, Resources.Load("UI/BoostPF") as GameObject);
-			BoostInfoScript component = (BoostInfoScript)gameObject1.GetComponent(typeof(BoostInfoScript));
-			component.SetupInfo(boost, this.mainScrollView);
-			this.boostList.Add(component);
+			GameObject boostObj = NGUITools.AddChild(this.grid.gameObject, Resources.Load("UI/BoostPF") as GameObject);
+			BoostInfoScript boostInfo = (BoostInfoScript)boostObj.GetComponent(typeof(BoostInfoScript));
+			boostInfo.SetupInfo(boost, this.mainScrollView);
+			this.boostList.Add(boostInfo);
 		}
 		// The grid lays out the new entries on its next update, not immediately.
 		this.grid.repositionNow = true;
@@ -49,11 +49,9 @@ public class BoostShopController : MonoBehaviour
 
 	public virtual void OpenBlackAlpha()
 	{
-		float num1 = 0.568f;
-		Color color1 = this.blackAlpha.color;
-		color1.a = num1;
-		Color color2;
-		this.blackAlpha.color = color2 = color1;
+		Color color = this.blackAlpha.color;
+		color.a = 0.568f;
+		this.blackAlpha.color = color;
 	}
 
 	public virtual void UpdateBoostLanguage()

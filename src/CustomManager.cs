@@ -37,9 +37,8 @@ public class CustomManager : MonoBehaviour
 		var w = new WWW(DataManager.app.serverURL + "/storage/load", form);
 		yield return w;
 		
-		var hero = null as HeroProfile;
-		var level = null as LevelProfile;
-		var xml = null as string;
+		HeroProfile hero = null;
+		LevelProfile level = null;
 		
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
 		if (result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded")) {

@@ -90,9 +90,7 @@ public class DataManager : MonoBehaviour
 		dataPath = Path.Combine(Application.persistentDataPath, "Data");
 	}
 	public static void LoadConfig() {
-		var cfg = null as string;
-		
-		cfg = instance.ReadConfig("appconfig.xml");
+		string cfg = instance.ReadConfig("appconfig.xml");
 		app.Init(cfg);
 		
 		cfg = instance.ReadConfig("iapconfig.xml");
@@ -153,9 +151,7 @@ public class DataManager : MonoBehaviour
 
 	//****** Static Functions *************************************************************
 	public static void LoadFromLocal() {
-		var profile = null as string;
-		
-		profile = instance.ReadProfile("playerprofile.xml");
+		string profile = instance.ReadProfile("playerprofile.xml");
 		player.Init(profile);
 		
 		profile = instance.ReadProfile("heroprofile.xml");
@@ -172,9 +168,7 @@ public class DataManager : MonoBehaviour
 		if (!Directory.Exists(instance.dataPath))
 			Directory.CreateDirectory(instance.dataPath);
 		
-		var writer = null as StreamWriter;
-		
-		writer = new StreamWriter(Path.Combine(instance.dataPath, "playerprofile.xml"));
+		StreamWriter writer = new StreamWriter(Path.Combine(instance.dataPath, "playerprofile.xml"));
 		writer.Write(player.GetXML());
 		writer.Close();
 		
@@ -211,8 +205,6 @@ public class DataManager : MonoBehaviour
 		
 		var w = new WWW(app.serverURL + "/storage/load", form);
 		yield return w;
-		
-		var xml = null as string;
 		
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
 		if (result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded")) {

@@ -53,7 +53,7 @@ protected override void OnDragDropRelease(GameObject surface)
 					
 					
 					//show select
-					(((this.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite)))as UISprite).enabled = true;
+					(this.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = true;
 	
 					//change size of item
 					
@@ -65,16 +65,16 @@ protected override void OnDragDropRelease(GameObject surface)
 				{
 					
 					//has spell yet
-					DragAndDropSpell slotterCotrol = (surface.transform.GetChild(0).GetComponent(typeof(DragAndDropSpell)) as DragAndDropSpell);
+					DragAndDropSpell slottedSpell = (surface.transform.GetChild(0).GetComponent(typeof(DragAndDropSpell)) as DragAndDropSpell);
 					
 					// If the slot's child is not a draggable spell, nothing is changed and the
 					// base release runs.
-					if(slotterCotrol != null)
+					if(slottedSpell != null)
 					{
 						
 						// The displaced spell is removed from the slot record before this one is
 						// added, so the slot number is never recorded for both.
-						SpellController.RemoveSlotSpell((slotterCotrol.gameObject.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo).mainSpellBTInfo.spellInfo.Name);
+						SpellController.RemoveSlotSpell((slottedSpell.gameObject.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo).mainSpellBTInfo.spellInfo.Name);
 						
 						//make empty slot gameobject in current poss unact
 						this.transform.parent.collider.enabled = true;
@@ -90,31 +90,31 @@ protected override void OnDragDropRelease(GameObject surface)
 						
 						
 						//show select
-						(((this.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite)))as UISprite).enabled = true;
+						(this.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = true;
 
 						//change size of item
 						this.transform.localScale = this.transform.localScale*1.5f;
 						((this.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 6;
 						
 						//inverty return; the slot keeps its collider off, as it now holds this spell
-						slotterCotrol.transform.parent.collider.enabled = false;
+						slottedSpell.transform.parent.collider.enabled = false;
 						// The displaced spell goes back to its own home spot, so that spot stops
 						// taking drops while it holds the spell again.
-						slotterCotrol.mainParent.collider.enabled = false;
-						slotterCotrol.transform.parent = slotterCotrol.mainParent.transform;
+						slottedSpell.mainParent.collider.enabled = false;
+						slottedSpell.transform.parent = slottedSpell.mainParent.transform;
 
 
 						
 						// Reset the position, since the displaced spell keeps its old local offset
 						// inside the slot otherwise.
-						slotterCotrol.transform.localPosition = Vector3.zero;
+						slottedSpell.transform.localPosition = Vector3.zero;
 						
 						
-						((slotterCotrol.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite))as UISprite).enabled = false; 
+						(slottedSpell.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = false; 
 						
 						//change size of item
-						slotterCotrol.transform.localScale = defaultSize;
-						((slotterCotrol.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 7;
+						slottedSpell.transform.localScale = defaultSize;
+						((slottedSpell.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 7;
 						return;
 					}
 					
@@ -125,12 +125,12 @@ protected override void OnDragDropRelease(GameObject surface)
 			{
 				// Here the drop landed on the spell occupying a slot, not on the slot itself, so
 				// the slot is the surface's parent.
-				DragAndDropSpell slotterCotrol = surface.GetComponent(typeof(DragAndDropSpell)) as DragAndDropSpell;
+				DragAndDropSpell slottedSpell = surface.GetComponent(typeof(DragAndDropSpell)) as DragAndDropSpell;
 				
-				if(slotterCotrol != null)
+				if(slottedSpell != null)
 				{
 					//remove slot spot
-					SpellController.RemoveSlotSpell((slotterCotrol.gameObject.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo).mainSpellBTInfo.spellInfo.Name);
+					SpellController.RemoveSlotSpell((slottedSpell.gameObject.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo).mainSpellBTInfo.spellInfo.Name);
 					
 					//make empty slot gameobject in current poss unact
 					this.transform.parent.collider.enabled = true;
@@ -147,26 +147,26 @@ protected override void OnDragDropRelease(GameObject surface)
 					
 					
 					//show select
-					(((this.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite)))as UISprite).enabled = true;
+					(this.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = true;
 
 					//change size of item
 					this.transform.localScale = this.transform.localScale*1.5f;
 					((this.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 6;
 					
 					//inverty return; the slot keeps its collider off, as it now holds this spell
-					slotterCotrol.transform.parent.collider.enabled = false;
-					slotterCotrol.mainParent.collider.enabled = false;
-					slotterCotrol.transform.parent = slotterCotrol.mainParent.transform;
+					slottedSpell.transform.parent.collider.enabled = false;
+					slottedSpell.mainParent.collider.enabled = false;
+					slottedSpell.transform.parent = slottedSpell.mainParent.transform;
 					// The scale goes back to the stored default instead of dividing by 1.5, so
 					// repeated swaps cannot make the size drift.
-					slotterCotrol.transform.localPosition = Vector3.zero;
+					slottedSpell.transform.localPosition = Vector3.zero;
 					
 					
-					((slotterCotrol.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite))as UISprite).enabled = false; 
+					(slottedSpell.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = false; 
 					
 					//change size of item
-					slotterCotrol.transform.localScale = defaultSize;
-					((slotterCotrol.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 7;
+					slottedSpell.transform.localScale = defaultSize;
+					((slottedSpell.transform).GetComponent(typeof(UISprite)) as UISprite).depth = 7;
 					return;
 				}
 			}
@@ -188,7 +188,7 @@ protected override void OnDragDropRelease(GameObject surface)
 				SpellController.RemoveSlotSpell((this.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo).mainSpellBTInfo.spellInfo.Name);
 				
 				
-				((this.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite))as UISprite).enabled = false;
+				(this.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = false;
 				
 				//change size of item
 				this.transform.localScale = defaultSize;
@@ -218,7 +218,7 @@ protected override void OnDragDropRelease(GameObject surface)
 				SpellController.RemoveSlotSpell((this.GetComponent(typeof(SpellBTInfo)) as SpellBTInfo).mainSpellBTInfo.spellInfo.Name);
 				
 				
-				((this.mainParent.transform.parent.FindChild("Spell Select") as Transform).GetComponent(typeof(UISprite))as UISprite).enabled = false;
+				(this.mainParent.transform.parent.FindChild("Spell Select").GetComponent(typeof(UISprite)) as UISprite).enabled = false;
 				
 				//change size of item
 				this.transform.localScale = defaultSize;

@@ -127,9 +127,7 @@ public class EventManager : MonoBehaviour
 		form.AddField("app_key", DataManager.app.appKey);
 		form.AddField("app_secret", DataManager.app.appSecret);
 		
-		var url = null as string;
-		url = DataManager.app.serverURL;
-		url += "/news/get";
+		var url = DataManager.app.serverURL + "/news/get";
 		
 		var www = new WWW(url, form);
 		

@@ -65,8 +65,7 @@ public class PushManager : MonoBehaviour
 		form.AddField("os","android");
 		form.AddField("apid",apid);
 		
-		string url = DataManager.app.serverURL;
-		url = (url + "/usage/add");
+		string url = DataManager.app.serverURL + "/usage/add";
 		WWW www = new WWW(url, form);
 		yield return www;
 		
