@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Boo.Lang.Runtime;
-using MiniJSONDecode;
+using MiniJSON;
 
 [Serializable]
 public class CustomManager : MonoBehaviour

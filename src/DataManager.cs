@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.IO;
 using Boo.Lang.Runtime;
-using MiniJSONDecode;
+using MiniJSON;
 
 [Serializable]
 public class DataManager : MonoBehaviour

@@ -69,7 +69,7 @@ public class PushManager : MonoBehaviour
 		WWW www = new WWW(url, form);
 		yield return www;
 		
-		IDictionary result = MiniJSONDecode.Json.Deserialize(www.text) as IDictionary;
+		IDictionary result = MiniJSON.Json.Deserialize(www.text) as IDictionary;
 		if (result == null) yield break;
 		Debug.Log(result["status"]);
 		if (object.Equals(result["status"], "succeeded"))  PlayerPrefs.SetInt("PushRegistered",1);

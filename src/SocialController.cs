@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSONDecode;
+using MiniJSON;
 using System.IO;
 
 public class SocialController : MonoBehaviour 

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using System.Text.Json;
 
-namespace MiniJSONDecode
+namespace MiniJSON
 {
 	public static class Json
 	{
