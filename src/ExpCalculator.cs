@@ -15,9 +15,9 @@ public class ExpCalculator : MonoBehaviour
 		var allExp = 0;
 		var lastHeroLv = 0;
 		foreach (Hero hero in DataManager.heroConfig.heroList) {
-			var xx = hero.Id.Split('_');
+			var idParts = hero.Id.Split('_');
 			
-			lastHeroLv = int.Parse(xx[1]);
+			lastHeroLv = int.Parse(idParts[1]);
 			
 			if (lastHeroLv <= DataManager.hero.Level) {
 				allExp += hero.ExpToLv;

@@ -141,7 +141,7 @@ public class SocialController : MonoBehaviour
 			else
 			{	
 				Debug.Log("isLogingin");
-				panelLoading.transform.localPosition = new Vector3(0,0,0);
+				panelLoading.transform.localPosition = Vector3.zero;
 			}
 		}
 		
@@ -151,7 +151,7 @@ public class SocialController : MonoBehaviour
 		friendBT.isEnabled		=	false;
 		showTabLB.text			=	TextManager.GetText("FriendMode");
 		
-		friendPanel.transform.parent.localPosition	=	new Vector3(0,0,0);
+		friendPanel.transform.parent.localPosition	=	Vector3.zero;
 	}
 	
 	public void SetUpWhenLoginFinished()
@@ -222,7 +222,7 @@ public class SocialController : MonoBehaviour
 			inboxBT.isEnabled		=	false;
 			
 			friendPanel.transform.parent.localPosition	=	new Vector3(0,10000,0);
-			inboxPanel.transform.parent.localPosition	=	new Vector3(0,0,0);
+			inboxPanel.transform.parent.localPosition	=	Vector3.zero;
 			worldPanel.transform.parent.localPosition	=	new Vector3(0,10000,0);
 			
 			(inboxPanel.GetComponent(typeof(UIScrollView)) as UIScrollView).ResetPosition();
@@ -234,7 +234,7 @@ public class SocialController : MonoBehaviour
 			currentBTTab			=	friendBT;
 			friendBT.isEnabled		=	false;
 			
-			friendPanel.transform.parent.localPosition	=	new Vector3(0,0,0);
+			friendPanel.transform.parent.localPosition	=	Vector3.zero;
 			inboxPanel.transform.parent.localPosition	=	new Vector3(0,10000,0);
 			worldPanel.transform.parent.localPosition	=	new Vector3(0,10000,0);
 			
@@ -249,7 +249,7 @@ public class SocialController : MonoBehaviour
 			
 			friendPanel.transform.parent.localPosition	=	new Vector3(0,10000,0);
 			inboxPanel.transform.parent.localPosition	=	new Vector3(0,10000,0);
-			worldPanel.transform.parent.localPosition	=	new Vector3(0,0,0);
+			worldPanel.transform.parent.localPosition	=	Vector3.zero;
 		
 			(worldPanel.GetComponent(typeof(UIScrollView)) as UIScrollView).ResetPosition();
 			
@@ -500,7 +500,7 @@ public class SocialController : MonoBehaviour
 						yield return imgUrl;
 					
 						Directory.CreateDirectory(Path.GetDirectoryName(path));
-						System.IO.File.WriteAllBytes(path, (imgUrl.texture as Texture2D).EncodeToPNG() );
+						System.IO.File.WriteAllBytes(path, imgUrl.texture.EncodeToPNG() );
 					}
 				}
 				
@@ -564,7 +564,7 @@ public class SocialController : MonoBehaviour
 						yield return imgUrl;
 					
 						Directory.CreateDirectory(Path.GetDirectoryName(path));
-						System.IO.File.WriteAllBytes(path, (imgUrl.texture as Texture2D).EncodeToPNG() );
+						System.IO.File.WriteAllBytes(path, imgUrl.texture.EncodeToPNG() );
 					}
 				}
 				
@@ -754,7 +754,7 @@ public class SocialController : MonoBehaviour
 						yield return imgUrl;
 					
 						Directory.CreateDirectory(Path.GetDirectoryName(path));
-						System.IO.File.WriteAllBytes(path, (imgUrl.texture as Texture2D).EncodeToPNG() );
+						System.IO.File.WriteAllBytes(path, imgUrl.texture.EncodeToPNG() );
 					}
 				}
 				
@@ -815,7 +815,7 @@ public class SocialController : MonoBehaviour
 		SocialHelper.AcceptGift(FinishedAcceptGift, btInfo.reqId);
 		(btObj.GetComponent(typeof(UIImageButton)) as UIImageButton).isEnabled = false;
 		
-		panelLoading.transform.localPosition	= new Vector3(0,0,0);
+		panelLoading.transform.localPosition	= Vector3.zero;
 		
 	}
 	
@@ -903,7 +903,7 @@ public class SocialController : MonoBehaviour
 		
 		CustomManager.LoadOtherProfile(SocialManager.meId, -2, LoadOtherProfileHandle);
 		
-		panelLoading.transform.localPosition	= new Vector3(0,0,0);
+		panelLoading.transform.localPosition	= Vector3.zero;
 	}
 	
 	public void AcceptLoadData()
