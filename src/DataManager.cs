@@ -250,10 +250,7 @@ public class DataManager : MonoBehaviour
 		yield return w;
 		
 		var result = Json.Deserialize(w.text) as System.Collections.IDictionary;
-		var succeeded = false;
-		if (result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded")) {
-			succeeded = true;
-		}
+		var succeeded = result != null && RuntimeServices.EqualityOperator(result["status"], "succeeded");
 		
 		if (callback != null)
 			callback.Call(new object[] { succeeded });
